@@ -1,0 +1,135 @@
+using System.Collections.ObjectModel;
+using System.Reflection;
+using System.Collections.Generic;
+
+namespace FENLEVIA.Karvonite.Modeling
+{
+    internal static class DisplayManager
+    {
+        private static string GetTypeArgumentClosedToken(Language language)
+        {
+            if (language == Language.CSharp)
+                return ">";
+            else
+                return ")";
+        }
+
+        private static string GetTypeArgumentOpenToken(Language language)
+        {
+            if (language == Language.CSharp)
+                return "<";
+            else
+                return "(Of ";
+        }
+
+        internal static string GetAccessModifierDisplayName(MemberVisibility visibility, Language language)
+        {
+            if (language == Language.VisualBasic)
+            {
+                if (visibility == MemberVisibility.Internal)
+                    return "Friend";
+
+                if (visibility == MemberVisibility.ProtectedInternal)
+                    return "Protected Friend";
+            }
+
+            return visibility.ToString();
+        }
+
+        /// <summary>
+        /// Example: List`1 of Int32 in VisualBasic gives "List(Of Int32)", and in CSharp
+        /// "List&lt;Int32&gt;". Arguments recurse with the same fullName setting.
+        /// </summary>
+        internal static string GetDisplayName(System.Type type, Language language, bool fullName)
+        {
+            string displayName = type.Name;
+            // Nested and global types are not handled specially: a null namespace gives a leading
+            // ".".
+            if (fullName)
+                displayName = type.Namespace + "." + displayName;
+
+            if (language == Language.VisualBasic)
+                displayName = displayName.Replace("[]", "()");
+
+            if (!type.IsGenericType)
+                return displayName;
+
+            // Remove the typical ` and the number of type arguments.
+            displayName = displayName.Substring(0, displayName.Length - 2);
+
+            // Get token for type arguments.
+            string open = GetTypeArgumentOpenToken(language);
+            string closed = GetTypeArgumentClosedToken(language);
+
+            string[] args = new string[type.GetGenericArguments().Length];
+            int i = 0;
+            foreach (System.Type subtype in type.GetGenericArguments())
+            {
+                args[i] = GetDisplayName(subtype, language, fullName);
+                ++i;
+            }
+
+            // Join display names with comma-space separator
+            return displayName + open + string.Join(", ", args) + closed;
+        }
+    }
+
+    public interface IMappedAssembly
+    {
+        AssemblyName AssemblyName { get; }
+
+        string FullName { get; }
+
+        HashSet<string> InvalidTypes { get; }
+
+        IMappedType GetType(string name);
+
+        string ImageRuntimeVersion { get; }
+
+        bool IsSystemAssembly { get; }
+
+        ReadOnlyCollection<string> Namespaces { get; }
+
+        bool StrongName { get; }
+
+        IEnumerable<IMappedType> Types { get; }
+    }
+
+    public interface IMappedDataMember
+    {
+        string AccessModifier { get; }
+
+        MemberVisibility MemberVisibility { get; }
+
+        string Name { get; }
+
+        string ToolTip { get; }
+	}
+
+    public interface IMappedField : IMappedDataMember
+    {
+        IReflectedType FieldType { get; }
+
+        bool IsLiteral { get; }
+	}
+
+    public interface IMappedProperty : IMappedDataMember
+    {
+        string Accessors { get; }
+
+        bool CanRead { get; }
+
+        bool CanWrite { get; }
+
+        IReflectedType PropertyType { get; }
+	}
+
+    public interface IMappedType : IReflectedType
+    {
+        IReflectedType BaseType { get; }
+
+        TypeVisibility TypeVisibility { get; }
+
+        string ToolTip { get; }
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Globalization;
+
+namespace FENLEVIA.Karvonite.PredefinedTypes
+{
+    /// <summary>
+    /// Double stored as invariant-culture text, with type id -6.
+    /// </summary>
+    internal sealed class DoublePredefinedType : PredefinedType
+    {
+        internal DoublePredefinedType()
+            : base(-6, "System.Double", "mscorlib")
+        {
+            this.SetTypeSerializer(new Serializer());
+        }
+
+        private sealed class Serializer : TypeSerializer
+        {
+            internal Serializer()
+                : base(typeof(double))
+            {
+            }
+
+            internal override bool CanTryParse
+            {
+                get { return true; }
+            }
+
+            internal override object TryParse(string value, out bool succeeded)
+            {
+                double data;
+                succeeded = double.TryParse(value, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out data);
+                return data;
+            }
+
+            public override object Parse(string value)
+            {
+                return double.Parse(value, NumberStyles.Float, NumberFormatInfo.InvariantInfo);
+            }
+
+            public override string Serialize(object instance)
+            {
+                // The default ToString format may not round-trip every double exactly, so reloaded
+                // values can differ in the last digits.
+                return ((double)instance).ToString(NumberFormatInfo.InvariantInfo);
+            }
+        }
+    }
+}

@@ -1,0 +1,299 @@
+using System;
+using System.ComponentModel;
+using System.Xml;
+using FENLEVIA.Karvonite.PersistenceBoundaries;
+
+namespace FENLEVIA.Karvonite.Modeling
+{
+	/// <summary>
+	/// Represents a persistent property.
+	/// </summary>
+	
+	[DisplayName("Persistent Property")]
+	public sealed class PropertyElement : ModelElement
+	{
+		private const string PropertiesCategory = "Member Properties";
+
+		private IMappedProperty mappedProperty;
+
+		#region Constructors
+
+
+		public  PropertyElement(TypeElement parent) : base(parent) {}
+
+		internal PropertyElement(Model model, TypeElement parent, XmlNode node) : base(model, parent, node) {}
+
+		internal PropertyElement(TypeElement parent, int id, string name) : base(parent, id, name) {}
+		#endregion
+
+		#region Data provider
+		
+
+		/// <summary>
+		/// Looks up the reflected property on the parent's mapped type by this element's name.
+		/// Leaves it null when the element has no type parent or that type is not mapped, so every
+		/// reader must check for null.
+		/// </summary>
+		private void UpdateReflectionData()
+		{
+			if (TypeElement == null || TypeElement.MappedType == null)
+			{
+				mappedProperty = null;
+				return;
+			}
+
+			mappedProperty = ((IReflectedType) TypeElement.MappedType).GetDeclaredProperty(Name);
+		}
+		#endregion
+
+		#region Xml Serialization
+
+		protected override void OnWrite(XmlWriter writer)
+		{
+			base.OnWrite(writer);
+
+			// The mapped type is written only when reflection found the property; otherwise the
+			// attribute is left out of the XML.
+			if (mappedProperty != null)
+			{
+				writer.WriteAttributeString("MappedType", mappedProperty.PropertyType.FriendlyName);
+			}
+		}
+		#endregion
+
+		#region Validation
+		
+
+		protected override void ValidateCore()
+		{
+			// Reflection data is refreshed first, so each validation reflects the current name and
+			// parent type.
+			UpdateReflectionData();
+
+			if (Parent == null) 
+			{
+				// This typically happens when the element was just created and not yet added
+				// to the collection.
+				return;
+			}
+
+			// An unmapped parent type is reported on the type itself, so none of the property
+			// checks below run for it.
+			bool hasFatalErrors = TypeElement.MappedType == null; // do not repeat such an error
+
+			string str = null;
+			if (!hasFatalErrors && mappedProperty == null)
+			{
+				str = string.Format("The type '{0}' does not declare a property with the name '{1}'.", 
+					TypeElement.FullName, Name);
+				hasFatalErrors = true;
+			}
+			// Every check calls UpdateError even when it passes. A null message appears to clear
+			// an error left by an earlier validation.
+			UpdateError(ModelElementError.PropertyNotFound, str, ErrorLevel.FatalError);
+
+			str = null;
+			// The checks run in order and stop at the first failure, so at most one of these
+			// errors is set at a time. Later checks rely on mappedProperty being non-null.
+			if (!hasFatalErrors && !Model.IsValidPropertyType(mappedProperty))
+			{
+				str = string.Format("The type of the property '{0}' is not a persistable type.", Name);
+				hasFatalErrors = true;
+			}
+			UpdateError(ModelElementError.PropertyTypeIsNotPersistable, str);
+
+			str = null;
+			if (!hasFatalErrors)
+			{
+				if (!mappedProperty.CanRead || !mappedProperty.CanWrite)
+				{
+					str = string.Format("The property '{0}' must be read-write. Try to add use a field instead.", Name);
+					hasFatalErrors = true;
+				}
+			}
+			UpdateError(ModelElementError.PropertyMustBeReadWrite, str);
+
+			str = null;
+			// Only structures are checked here. A structure property may not refer to a type the
+			// model holds as a persistent class.
+			if (!hasFatalErrors && Parent is StructElement)
+			{
+				ClassElement ce = Model.FindTypeElement(mappedProperty.PropertyType) as ClassElement;
+				if (ce != null)
+				{
+					str = string.Format("'{0}': The type of a persistent property declared in a persistent structure cannot be a persistent class.", Name);
+					hasFatalErrors = true;
+				}
+			}
+			UpdateError(ModelElementError.PropertyTypeInStructReferencesPersistentClass, str);
+
+
+			str = null;
+			ClassElement classElement = Parent as ClassElement;
+			if (!hasFatalErrors && classElement != null)
+			{
+				foreach (string s in ((IReflectedType) classElement.MappedType).BaseTypes)
+				{
+					// Each base type entry is split at its first comma into two parts for the
+					// lookup, for example "A.B, Asm" gives "A.B" and " Asm". An entry without a
+					// comma throws IndexOutOfRangeException at ss[1].
+					string[] ss = s.Split(',');
+					TypeElement te = Model.FindTypeElement(ss[0], ss[1]);
+					if (te == null) 
+					{
+						// Base types that are not in the model cannot clash with this property and
+						// are skipped.
+						continue;
+					}
+					if (te.Elements.Find<PropertyElement>(Name) != null)
+					{
+						str = string.Format(
+							"'{0}': a persistent property with the same name is already declared in the '{1}' class.", 
+							Name, ((IReflectedType) te.MappedType).FullDisplayName);
+						hasFatalErrors = true;
+						// Stops at the first base type that declares the same name, so only one
+						// clash is reported.
+						break;
+					}
+				}
+			}
+			UpdateError(ModelElementError.PropertyDeclaredInBaseType, str);
+			
+			str = null;
+			if (!hasFatalErrors)
+			{
+				if (mappedProperty.PropertyType.IsCollection || mappedProperty.PropertyType.IsDictionary)
+				{
+					if (!mappedProperty.PropertyType.HasDefaultConstructor)
+					{
+						str = string.Format("'{0}': collection or dictionary has no default constructor.", Name);
+						hasFatalErrors = true;
+					}
+				}
+			}
+			// A missing default constructor is only a warning, yet it still sets hasFatalErrors,
+			// so any check added after it would be skipped.
+			UpdateError(ModelElementError.PropertyTypeHasNoDefaultConstructor, str, ErrorLevel.Warning);
+
+		}
+		#endregion
+
+		#region Public properties
+
+		internal override bool Leaf 
+		{
+			get {return true;}
+		}
+
+		[Description("Specify the property's access modifier.")]
+		[Category("Member Properties")]
+		public string Access
+		{
+			get
+			{
+				if (mappedProperty != null)
+				{
+					return mappedProperty.AccessModifier;
+				}
+				return string.Empty;
+			}
+		}
+
+		[Category("Member Properties")]
+		[Description("Specify the read/write characteristics of the property.")]
+		public string Accessors
+		{
+			get
+			{
+				if (mappedProperty == null)
+				{
+					return string.Empty;
+				}
+				return mappedProperty.Accessors;
+			}
+		}
+
+
+		public override bool CanParent(System.Type type)
+		{
+			return false;
+		}
+
+
+		[Category("Member Properties")]
+		[Browsable(true)]
+		public override int Id
+		{
+			get { return base.Id;}
+		}
+
+		[Browsable(false)]
+		public IMappedProperty MappedProperty
+		{
+			get {return mappedProperty;}
+		}
+
+
+		[Browsable(false)]
+		public NamespaceElement Namespace
+		{
+			get
+			{
+				if (TypeElement != null)
+				{
+					return TypeElement.Namespace;
+				}
+				return null;
+			}
+		}
+
+		[Category("Member Properties")]
+		[Description("The kind of persistable type of the property.")]
+		[DisplayName("Persistable Type Kind")]
+		public string PersistableTypeKind_
+		{
+			get
+			{
+				if (mappedProperty == null) return string.Empty;
+				// Kinds that are not listed here give an empty string.
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Enum) 
+					return "Enumeration";
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection) 
+					return "Collection";
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary) 
+					return "Dictionary";
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Primitive) 
+					return "Predefined Type";
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Struct) 
+					return "Persistent Structure";
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Class) 
+					return "Persistent Class";
+				return string.Empty;
+			}
+		}
+
+		
+		[Description("The type of the property.")]
+		[Category("Member Properties")]
+		public string Type
+		{
+			get
+			{
+				if (mappedProperty != null)
+				{
+					return mappedProperty.PropertyType.FullDisplayName;
+				}
+				return string.Empty;
+			}
+		}
+
+
+		[Browsable(false)]
+		public TypeElement TypeElement
+		{
+			get {return Parent as TypeElement;}
+		}
+
+		#endregion
+	}
+}
