@@ -19,9 +19,9 @@ namespace FENLEVIA.Karvonite
 
         private void Scan(PersistenceModel model, object instance, object parent)
         {
-            // Stops cycles and shared references: an instance already seen is never scanned again,
-            // so its first parent is kept.
-            if (nodes.ContainsKey(instance))
+            // Stops at null items, cycles and shared references: an instance already seen is never
+            // scanned again, so its first parent is kept.
+            if (instance == null || nodes.ContainsKey(instance))
             {
                 return;
             }
@@ -58,8 +58,7 @@ namespace FENLEVIA.Karvonite
                                 {
                                     for (int j = 0; j < collection.Count; j++)
                                     {
-                                        // Null items are passed on here, so callers rely on Scan
-                                        // handling them.
+                                        // Null items are passed on here; Scan skips them.
                                         Scan(model, collection[j], instance);
                                     }
                                 }

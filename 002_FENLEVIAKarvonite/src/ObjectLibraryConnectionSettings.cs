@@ -50,12 +50,12 @@ namespace FENLEVIA.Karvonite
 				throw new ArgumentException("The specified path is a zero-length string or contains only white space.",
 					"fileName");
 
-			// The accepted range runs from ReadWrite to ReadOnlyNoLock, so both ends of the
+			// The accepted range runs from ReadWrite to ExclusiveRead, so both ends of the
 			// enumeration must stay put if values are added.
 			if ((int)accessMode < (int)ObjectLibraryAccessMode.ReadWrite)
 				throw new ArgumentOutOfRangeException("accessMode");
 
-			if ((int)accessMode > (int)ObjectLibraryAccessMode.ReadOnlyNoLock)
+			if ((int)accessMode > (int)ObjectLibraryAccessMode.ExclusiveRead)
 				throw new ArgumentOutOfRangeException("accessMode");
 
 			// Zero is allowed and means wait without a limit.

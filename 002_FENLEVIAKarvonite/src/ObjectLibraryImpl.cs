@@ -275,9 +275,6 @@ namespace FENLEVIA.Karvonite
 
 							using (MemoryStream slotStream = new MemoryStream(content))
 							{
-								// The capacity must be at least the content length, or setting it
-								// throws.
-								slotStream.Capacity = XmlConvert.ToInt32(reader.GetAttribute("Capacity"));
 								rollbackStream.Position = XmlConvert.ToInt64(reader.GetAttribute("Position"));
 								StreamManager.CopyStream(slotStream, rollbackStream);
 								rollbackStream.Flush();

@@ -76,7 +76,7 @@ namespace FENLEVIA.Karvonite
 			if (this.instance != null)
 			{
 				this.slotProcessor.EndTracking(this);
-				if (this.persistentClass.SupportsManualChangeTracking && this.persistentClass.ChangeTrackingMode == ChangeTrackingMode.AutomaticAndManual)
+				if (this.persistentClass.SupportsManualChangeTracking && this.persistentClass.ChangeTrackingMode == ChangeTrackingMode.Default)
 				{
 					INotifyPropertyChanged notifyPropertyChanged = this.instance as INotifyPropertyChanged;
 					if (notifyPropertyChanged != null)
@@ -131,7 +131,7 @@ namespace FENLEVIA.Karvonite
 		{
 			if (this.slotProcessor.ShouldTrackObjects)
 			{
-				if (this.persistentClass.SupportsManualChangeTracking && this.persistentClass.ChangeTrackingMode == ChangeTrackingMode.AutomaticAndManual)
+				if (this.persistentClass.SupportsManualChangeTracking && this.persistentClass.ChangeTrackingMode == ChangeTrackingMode.Default)
 				{
 					INotifyPropertyChanged notifyPropertyChanged = this.instance as INotifyPropertyChanged;
 					notifyPropertyChanged.PropertyChanged += new PropertyChangedEventHandler(this.PropertyChangedHandler);

@@ -111,7 +111,7 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			// implements ICollection<KeyValuePair<,>>.
 			if (dictType != null)
 			{
-				this.collectionConstructorInfo = PersistenceModelHelper.GetDefaultConstructor(dictType);
+				this.collectionConstructorInfo = PersistenceModelHelper.GetDefaultConstructor(this.persistableType);
 				this.persistableTypeKind = PersistableTypeKind.Dictionary;
 				Type[] itemTypes = dictType.GetGenericArguments();
 				// Index 0 describes keys and index 1 describes values; the writer relies on this
@@ -125,7 +125,7 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			Type colType = PersistenceModelHelper.GetInterface(this.persistableType, genericCollectionType);
 			if (colType != null)
 			{
-				this.collectionConstructorInfo = PersistenceModelHelper.GetDefaultConstructor(colType);
+				this.collectionConstructorInfo = PersistenceModelHelper.GetDefaultConstructor(this.persistableType);
 				this.persistableTypeKind = PersistableTypeKind.Collection;
 				Type itemType = colType.GetGenericArguments()[0];
 				this.collectionItemInfo = new CollectionItemInfo[1];

@@ -27,8 +27,8 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			}
 
 			// Rejects fields the helper reports as not persistable before their type is recorded.
-			PersistenceModelError fieldCanBePersistentError = PersistenceModelHelper.CanBePersistentField(this.fieldInfo);
-			if (fieldCanBePersistentError != PersistenceModelError.None)
+			PersistentFieldRejectReason fieldCanBePersistentError = PersistenceModelHelper.CanBePersistentField(this.fieldInfo);
+			if (fieldCanBePersistentError != PersistentFieldRejectReason.None)
 			{
 				throw new PersistenceModelException(
 					string.Format(

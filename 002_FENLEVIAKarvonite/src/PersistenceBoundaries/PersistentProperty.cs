@@ -26,7 +26,7 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 					"The type '{0}' does not contain a property named '{1}'. Check the persistence model.",
 					declaringType.PersistableType.FullName, this.Name));
 
-			if (PersistenceModelHelper.CanBePersistentProperty(propertyInfo) != CanBePersistentConstraint.Yes)
+			if (PersistenceModelHelper.CanBePersistentProperty(propertyInfo) != PersistentPropertyRejectReason.None)
 				throw new PersistenceModelException(string.Format(
 					CultureInfo.InvariantCulture, "The property '{0}' is not valid. Check the persistence model.", propertyInfo.Name));
 

@@ -33,7 +33,7 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
             {
                 throw new PersistenceModelException(string.Format(CultureInfo.InvariantCulture, "The type '{0}' could not be found. Check the persistence model.", typeName));
             }
-            if (PersistenceModelHelper.CanBePersistentType(this.persistableType) != PersistenceTypeKind.None)
+            if (PersistenceModelHelper.CanBePersistentType(this.persistableType) != PersistentTypeRejectReason.None)
             {
                 throw new PersistenceModelException(string.Format(CultureInfo.InvariantCulture, "The type '{0}' is not supported. Check the persistence model.", typeName));
             }
