@@ -1,0 +1,4 @@
+using Xunit;
+
+// Mono's WinForms does not stand tests run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
