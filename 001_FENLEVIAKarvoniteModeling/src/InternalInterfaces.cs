@@ -4,8 +4,75 @@ using System.Collections.Generic;
 
 namespace FENLEVIA.Karvonite.Modeling
 {
-    internal static class DisplayManager
+    public static class DisplayManager
     {
+        private static Language language = Language.CSharp;
+
+        /// <summary>
+        /// The language that names, types and modifiers are shown in.
+        /// </summary>
+        public static Language Language
+        {
+            get
+            {
+                return language;
+            }
+            set
+            {
+                language = value;
+            }
+        }
+
+        public static string GetDisplayName(MemberDisplayFormat format, IMappedField field)
+        {
+            return GetDisplayName(format, field, field.FieldType);
+        }
+
+        public static string GetDisplayName(MemberDisplayFormat format, IMappedProperty property)
+        {
+            return GetDisplayName(format, property, property.PropertyType);
+        }
+
+        /// <summary>
+        /// Example for an Int32 field count: Name gives "count", NameAndType "count : Int32" and
+        /// FullSignature "Private Int32 count" (Visual Basic: "Private count As Int32").
+        /// </summary>
+        private static string GetDisplayName(MemberDisplayFormat format, IMappedDataMember member, IReflectedType type)
+        {
+            if (format == MemberDisplayFormat.Name)
+                return member.Name;
+
+            if (format == MemberDisplayFormat.NameAndType)
+                return member.Name + " : " + type.DisplayName;
+
+            if (language == Language.VisualBasic)
+                return member.AccessModifier + " " + member.Name + " As " + type.DisplayName;
+
+            return member.AccessModifier + " " + type.DisplayName + " " + member.Name;
+        }
+
+        public static string GetInheritanceModifier(InheritanceModifier modifier)
+        {
+            if (language == Language.VisualBasic)
+            {
+                if (modifier == InheritanceModifier.Abstract)
+                    return "MustInherit";
+
+                if (modifier == InheritanceModifier.Sealed)
+                    return "NotInheritable";
+            }
+
+            return modifier.ToString();
+        }
+
+        public static string GetTypeVisibility(TypeVisibility visibility)
+        {
+            if (language == Language.VisualBasic && visibility == TypeVisibility.Internal)
+                return "Friend";
+
+            return visibility.ToString();
+        }
+
         private static string GetTypeArgumentClosedToken(Language language)
         {
             if (language == Language.CSharp)

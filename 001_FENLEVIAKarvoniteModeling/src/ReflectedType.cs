@@ -430,19 +430,19 @@ namespace FENLEVIA.Karvonite.Modeling
             // Order matters here. Enum and dictionary checks must come before collection, and
             // predefined before value type, because several flags can be true at once.
             if (isEnum)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Enum;
+                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Enumeration;
             else if (isDictionary)
                 persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary;
             else if (isArray || isCollection)
                 persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection;
             else if (isPredefined)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.PredefinedValue;
+                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.PredefinedType;
             else if (isValueType)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.DataStructure;
+                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Structure;
             else if (isClass)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.DataClass;
+                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Class;
             else
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Unknown;
+                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.None;
 
             switch (persistableTypeKind)
             {
@@ -492,16 +492,16 @@ namespace FENLEVIA.Karvonite.Modeling
             foreach (System.Reflection.FieldInfo fieldInfo in Karvonite.PersistenceBoundaries.PersistenceModelHelper.GetDeclaredFields(type))
             {
                 reason = Karvonite.PersistenceBoundaries.PersistenceModelHelper.CanBePersistentField(fieldInfo);
-                // Compiler-generated backing fields are left out entirely. Every other field is
+                // Static fields are left out entirely. Every other field is
                 // listed, and a rejection shows as a tooltip.
-                if (reason != Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.BackingField)
+                if (reason != Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Static)
                 {
                     switch (reason)
                     {
-                        case Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.AlreadyLiteral:
+                        case Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Literal:
                             toolTip = "Field is a constant and cannot be modified at runtime.";
                             break;
-                        case Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Incompatible:
+                        case Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Unsupported:
                             toolTip = "The type of the field is not supported.";
                             break;
                         default:
@@ -529,8 +529,8 @@ namespace FENLEVIA.Karvonite.Modeling
                 // rejections stay in the list with an explanatory tooltip.
                 switch (reason)
                 {
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.VaryingSignature:
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.PropertyByInstance:
+                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.ExplicitInterfaceMember:
+                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.Static:
                         continue;
                 }
 
@@ -539,7 +539,7 @@ namespace FENLEVIA.Karvonite.Modeling
                     case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.NotReadWrite:
                         toolTip = "Property must be read-write.";
                         break;
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.IncompatibleType:
+                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.Unsupported:
                         toolTip = "The type of the property is not supported.";
                         break;
                     default:

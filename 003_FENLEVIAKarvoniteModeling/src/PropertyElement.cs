@@ -256,15 +256,15 @@ namespace FENLEVIA.Karvonite.Modeling
 			{
 				if (mappedProperty == null) return string.Empty;
 				// Kinds that are not listed here give an empty string.
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Enum) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Enumeration) 
 					return "Enumeration";
 				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection) 
 					return "Collection";
 				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary) 
 					return "Dictionary";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Primitive) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.PredefinedType) 
 					return "Predefined Type";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Struct) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Structure) 
 					return "Persistent Structure";
 				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Class) 
 					return "Persistent Class";
