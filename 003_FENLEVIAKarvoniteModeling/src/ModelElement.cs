@@ -327,7 +327,7 @@ namespace FENLEVIA.Karvonite.Modeling
 
     /// <summary>
     /// Setting a name that NameService rejects (each dotted part, for a namespace) or that a
-    /// sibling already has throws InvalidNameException.
+    /// sibling already has throws InvalidNameException; null (a cancelled edit) changes nothing.
     /// </summary>
     [Description("The name of the element.")]
     public string Name
@@ -338,6 +338,10 @@ namespace FENLEVIA.Karvonite.Modeling
       }
       set
       {
+        if (value == null)
+        {
+          return;
+        }
         value = this.OnFormatName(value);
         if (value == this.name)
         {
