@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using FENLEVIA.Karvonite.Modeling;
+using IDE = ModelDesigner.Properties.IDEConfiguration;
 
 namespace ModelDesigner
   {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TD.SandDock;
 using ModelDesigner.Documents;
+using IDE = ModelDesigner.Properties.IDEConfiguration;
 
 namespace ModelDesigner
 {

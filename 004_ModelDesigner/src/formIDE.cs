@@ -6,10 +6,8 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using Karvonite.Reflection;
 using MP.Environment;
 using FENLEVIA.Karvonite.Modeling;
-using MP.Presentation;
 using ModelDesigner.Documents;
 using ModelDesigner.Presentation;
 using ModelDesigner.Rendering;
@@ -17,7 +15,7 @@ using ModelDesigner.Tools;
 using ModelDesigner;
 using TD.SandDock;
 using MP.UndoSystem;
-using ModelDesigner.UndoActions;
+using IDE = ModelDesigner.Properties.IDEConfiguration;
 
 namespace ModelDesigner
 {

@@ -8,11 +8,11 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using FENLEVIA.Karvonite;
-using FENLEVIA.Karvonite.ModelDesigner;
 using MP.Environment;
 using FENLEVIA.Karvonite.Modeling;
 using TD.SandDock;
 using ModelDesigner.Presentation;
+using IDE = ModelDesigner.Properties.IDEConfiguration;
 
 namespace ModelDesigner.Documents
 {
@@ -63,7 +63,7 @@ namespace ModelDesigner.Documents
                 IDE.ModelFileOpened += this.ModelFileOpenedHandlingMethod;
 
                 // Default display format
-                MemberDisplayFormat = MemberDisplayFormat.NameOnly;
+                MemberDisplayFormat = MemberDisplayFormat.Name;
             }
 
             // Update commands
@@ -190,9 +190,9 @@ namespace ModelDesigner.Documents
             {
                 memberDisplayFormat = value;
 
-                tsbDisplayName.Checked = memberDisplayFormat == MemberDisplayFormat.NameOnly;
+                tsbDisplayName.Checked = memberDisplayFormat == MemberDisplayFormat.Name;
                 tsbDisplayNameAndType.Checked = memberDisplayFormat == MemberDisplayFormat.NameAndType;
-                tsbDisplayFullSignature.Checked = memberDisplayFormat == MemberDisplayFormat.Full;
+                tsbDisplayFullSignature.Checked = memberDisplayFormat == MemberDisplayFormat.FullSignature;
 
                 RefreshElementNodesAppearance();
                 UpdateCommands();
@@ -652,7 +652,7 @@ namespace ModelDesigner.Documents
         {
             if (sender == tsbDisplayName)
             {
-                MemberDisplayFormat = MemberDisplayFormat.NameOnly;
+                MemberDisplayFormat = MemberDisplayFormat.Name;
             }
             else if (sender == tsbDisplayNameAndType)
             {
@@ -660,7 +660,7 @@ namespace ModelDesigner.Documents
             }
             else
             {
-                MemberDisplayFormat = MemberDisplayFormat.Full;
+                MemberDisplayFormat = MemberDisplayFormat.FullSignature;
             }
         }
 
@@ -836,7 +836,7 @@ namespace ModelDesigner.Documents
             {
                 image = mappedField.ToolTip == null ? Properties.Resources.PrivateField : Properties.Resources.PrivateFieldWarning;
             }
-            else if (mappedField.MemberVisibility == MemberVisibility.Protected || mappedField.MemberVisibility == MemberVisibility.ProtectedAndInternal)
+            else if (mappedField.MemberVisibility == MemberVisibility.Protected || mappedField.MemberVisibility == MemberVisibility.ProtectedInternal)
             {
                 image = mappedField.ToolTip == null ? Properties.Resources.ProtectedField : Properties.Resources.ProtectedFieldWarning;
             }
@@ -865,7 +865,7 @@ namespace ModelDesigner.Documents
             {
                 image = mappedProperty.ToolTip == null ? Properties.Resources.PrivateProperty : Properties.Resources.PrivatePropertyWarning;
             }
-            else if (mappedProperty.MemberVisibility == MemberVisibility.Protected || mappedProperty.MemberVisibility == MemberVisibility.ProtectedAndInternal)
+            else if (mappedProperty.MemberVisibility == MemberVisibility.Protected || mappedProperty.MemberVisibility == MemberVisibility.ProtectedInternal)
             {
                 image = mappedProperty.ToolTip == null ? Properties.Resources.ProtectedProperty : Properties.Resources.ProtectedPropertyWarning;
             }
@@ -1061,7 +1061,7 @@ namespace ModelDesigner.Documents
         /// Lists declared fields, sorted by name, that have no element with the same name in the
         /// type yet. Lookup is by name, so a property with the same name also hides the field.
         /// </summary>
-        private IEnumerable<IMappedField> GetRemainingFields(TypeElement c)
+        internal static IEnumerable<IMappedField> GetRemainingFields(TypeElement c)
         {
             IEnumerable<IMappedField> query = from IMappedField mappedField in (IEnumerable)c.MappedType.DeclaredFields
                                               orderby mappedField.Name
@@ -1076,7 +1076,7 @@ namespace ModelDesigner.Documents
             }
         }
 
-        private IEnumerable<IMappedProperty> GetRemainingProperties(TypeElement c)
+        internal static IEnumerable<IMappedProperty> GetRemainingProperties(TypeElement c)
         {
             IEnumerable<IMappedProperty> query = from IMappedProperty mappedProperty in (IEnumerable)c.MappedType.DeclaredProperties
                                                  orderby mappedProperty.Name
@@ -1637,7 +1637,7 @@ namespace ModelDesigner.Documents
                     {
                         SetNodeImage(node, ImageIndex.PrivateField);
                     }
-                    else if (fieldElement.MappedField.MemberVisibility == MemberVisibility.Protected || fieldElement.MappedField.MemberVisibility == MemberVisibility.ProtectedAndInternal)
+                    else if (fieldElement.MappedField.MemberVisibility == MemberVisibility.Protected || fieldElement.MappedField.MemberVisibility == MemberVisibility.ProtectedInternal)
                     {
                         SetNodeImage(node, ImageIndex.ProtectedField);
                     }
@@ -1666,7 +1666,7 @@ namespace ModelDesigner.Documents
                     {
                         SetNodeImage(node, ImageIndex.PrivateProperty);
                     }
-                    else if (propertyElement.MappedProperty.MemberVisibility == MemberVisibility.Protected || propertyElement.MappedProperty.MemberVisibility == MemberVisibility.ProtectedAndInternal)
+                    else if (propertyElement.MappedProperty.MemberVisibility == MemberVisibility.Protected || propertyElement.MappedProperty.MemberVisibility == MemberVisibility.ProtectedInternal)
                     {
                         SetNodeImage(node, ImageIndex.ProtectedProperty);
                     }

@@ -8,6 +8,7 @@ using ModelDesigner.Properties;
 using System.Drawing;
 using ModelDesigner.Rendering;
 using ModelDesigner.Presentation;
+using IDE = ModelDesigner.Properties.IDEConfiguration;
 
 namespace ModelDesigner.Tools
 {
