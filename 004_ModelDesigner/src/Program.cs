@@ -1,10 +1,7 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using ModelDesigner.Presentation;
 using IDE = ModelDesigner.Properties.IDEConfiguration;
-
-[assembly: InternalsVisibleTo("Karvonite.Tests")]
 
 namespace ModelDesigner
 {

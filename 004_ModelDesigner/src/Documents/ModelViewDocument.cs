@@ -168,7 +168,8 @@ namespace ModelDesigner.Documents
         {
             get
             {
-                if (tvModelView.SelectedNode != null)
+                // Mono keeps a cleared node as SelectedNode; such a node is no longer in the tree.
+                if (tvModelView.SelectedNode != null && tvModelView.SelectedNode.TreeView != null)
                 {
                     return tvModelView.SelectedNode.Tag as ModelElement;
                 }

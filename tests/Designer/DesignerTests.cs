@@ -1,0 +1,223 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FENLEVIA.Karvonite.Modeling;
+using ModelDesigner.Tools;
+using TD.SandDock;
+using Xunit;
+using static Karvonite.Tests.Designer.DesignerUi;
+using IDE = ModelDesigner.Properties.IDEConfiguration;
+
+namespace Karvonite.Tests.Designer
+{
+	/// <summary>
+	/// Each job of the designer, run through its own menu item or handler.
+	/// </summary>
+	public class DesignerTests
+	{
+		static void Select<T>(string name) where T : ModelElement
+		{
+			Run(delegate { IDE.ModelView.Select(IDE.Model.GetElements(typeof(T)).First(e => e.Name == name)); });
+		}
+
+		static void ClickItem(string menuItem, string item)
+		{
+			Run(delegate { Field<ToolStripMenuItem>(IDE.ModelView, menuItem).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == item).PerformClick(); });
+		}
+
+		[Fact]
+		public void StartRestoresTheSavedLayoutAndOpensTheNewestModel()
+		{
+			string fileName = OpenSample("start");
+			DockableWindow errorList = Field<DockableWindow>(MainForm, "dwErrorList");
+			Run(delegate { errorList.Collapsed = true; });
+			Run(delegate { Call(MainForm, "formIDE_FormClosing", MainForm, new FormClosingEventArgs(CloseReason.UserClosing, false)); });
+			Run(delegate
+			{
+				IDE.Close();
+				errorList.Collapsed = false;
+			});
+
+			Run(delegate { Call(MainForm, "formIDE_Load", MainForm, EventArgs.Empty); });
+
+			Assert.Equal(fileName, IDE.Model.FileName);
+			Assert.True(errorList.Collapsed);
+			Run(delegate { errorList.Collapsed = false; });
+		}
+
+		[Fact]
+		public void FileOpenShowsTheModelTree()
+		{
+			string fileName = OpenSample("open");
+			Run(delegate { IDE.Close(); });
+
+			Run(delegate { MenuItem("tsmiFile", "tsmiFileOpen").PerformClick(); }, "Open|" + fileName);
+
+			Assert.Equal("open.kvtmodel - Persistence Model Designer", MainForm.Text);
+			Assert.Equal("Persistence Model\n Sample\n  References\n   mscorlib\n  Sample\n   Item\n    Handle\n    Name\n", TreeText());
+		}
+
+		[Fact]
+		public void NewModelGetsAnAssemblyWithItsNamespaces()
+		{
+			Run(delegate { IDE.Close(); });
+			Run(delegate { MenuItem("tsmiFile", "tsmiFileNew").PerformClick(); }, "OK");
+
+			Run(delegate { MenuItem("tsmiModel", "tsmiModelAddAssembly").PerformClick(); }, "Open|" + SampleAssembly, "Yes");
+
+			Assert.Equal("Persistence Model\n Sample\n  References\n   mscorlib\n  Sample\n", TreeText());
+		}
+
+		[Fact]
+		public void ElementsAreAddedRenamedAndDeletedWithUndoAndRedo()
+		{
+			OpenSample("edit");
+			Select<NamespaceElement>("Sample");
+			ClickItem("tsmiAddClass", "Book");
+			Select<ClassElement>("Book");
+			ClickItem("tsmiAddField", "Isbn");
+			Select<FieldElement>("Isbn");
+
+			// Rename through the Properties window's name box.
+			Run(delegate
+			{
+				Field<TextBox>(IDE.PropertiesWindow, "tbName").Text = "Code";
+				Call(IDE.PropertiesWindow, "Rename");
+			});
+			Assert.Equal("Code", IDE.ModelView.SelectedElement.Name);
+
+			Run(delegate { Call(MainForm, "DropDownOpeningHandlingMethod", MenuItem("tsmiEdit", "tsmiEditUndo").OwnerItem, EventArgs.Empty); });
+			Assert.Equal("U&ndo | " + IDE.Model.UndoEngine.UndoActionName, MenuItem("tsmiEdit", "tsmiEditUndo").Text);
+			Run(delegate { MenuItem("tsmiEdit", "tsmiEditUndo").PerformClick(); });
+			Assert.NotNull(Get(() => IDE.Model.GetElements(typeof(FieldElement)).FirstOrDefault(e => e.Name == "Isbn")));
+			Run(delegate { MenuItem("tsmiEdit", "tsmiEditRedo").PerformClick(); });
+			Assert.Contains("    Code\n", TreeText());
+
+			Select<FieldElement>("Code");
+			Run(delegate { Field<ToolStripMenuItem>(IDE.ModelView, "tsmiDelete").PerformClick(); }, "Yes");
+			Assert.DoesNotContain("Code", TreeText());
+			Run(delegate { MenuItem("tsmiEdit", "tsmiEditUndo").PerformClick(); });
+			Assert.Contains("    Code\n", TreeText());
+		}
+
+		[Fact]
+		public void BadNameOnRenameIsReportedAndLeavesTheName()
+		{
+			OpenSample("rename");
+			Select<ClassElement>("Item");
+
+			Run(delegate
+			{
+				TreeNode node = Tree.SelectedNode;
+				Call(IDE.ModelView, "tvModelView_AfterLabelEdit", Tree, new NodeLabelEditEventArgs(node, "bad name!"));
+			}, "OK");
+
+			Assert.Equal("Item", IDE.ModelView.SelectedElement.Name);
+		}
+
+		[Fact]
+		public void SaveAsThenOpenAgainGivesTheSameTree()
+		{
+			OpenSample("save");
+			Select<ClassElement>("Item");
+			ClickItem("tsmiAddField", "Count");
+			string tree = TreeText();
+			string fileName = Path.Combine(Folder, "saved.kvtmodel");
+
+			Run(delegate { MenuItem("tsmiFile", "tsmiFileSaveAs").PerformClick(); }, "Save|" + fileName);
+			Run(delegate { MenuItem("tsmiFile", "tsmiFileClose").PerformClick(); });
+			Assert.Null(IDE.Model);
+			Run(delegate { Call(MainForm, "OpenFile", fileName); });
+
+			Assert.Equal(tree, TreeText());
+			Assert.Equal(fileName, IDE.RecentModels.GetFileNames()[0]);
+			Assert.True(File.Exists(Path.ChangeExtension(fileName, "kvtmodelsettings")));
+		}
+
+		[Fact]
+		public void ReadOnlyFileIsNotSaved()
+		{
+			string fileName = OpenSample("readonly");
+			Select<ClassElement>("Item");
+			ClickItem("tsmiAddField", "Count");
+			File.SetAttributes(fileName, FileAttributes.ReadOnly);
+			try
+			{
+				Run(delegate { MenuItem("tsmiFile", "tsmiFileSave").PerformClick(); }, "OK");
+
+				Assert.True(IDE.Model.Modified);
+				Assert.DoesNotContain("Count", File.ReadAllText(fileName));
+			}
+			finally
+			{
+				File.SetAttributes(fileName, FileAttributes.Normal);
+			}
+		}
+
+		[Fact]
+		public void MissingRecentFileIsOfferedToLeaveTheList()
+		{
+			string fileName = Path.Combine(Folder, "gone.kvtmodel");
+			Run(delegate
+			{
+				IDE.RecentModels.Add(fileName);
+				Call(MainForm, "PrepareFileMenuHandlingMethod", MainForm, EventArgs.Empty);
+			});
+
+			Run(delegate { MenuItem("tsmiFile", "tsmiFileRecentModels").DropDownItems[0].PerformClick(); }, "Yes");
+
+			Assert.DoesNotContain(fileName, IDE.RecentModels.GetFileNames());
+		}
+
+		[Fact]
+		public void ErrorListSelectsTheElementOfAnError()
+		{
+			OpenSample("errors");
+			DataGridView grid = Field<DataGridView>(IDE.ErrorList, "dataGridView1");
+			Assert.Equal(1, IDE.ErrorList.ErrorCount);
+			Assert.True(Field<ToolStripStatusLabel>(MainForm, "tsslErrors").Visible);
+
+			Run(delegate
+			{
+				grid.Rows[0].Selected = true;
+				Call(IDE.ErrorList, "tsmiSelectOnModelView_Click", grid, EventArgs.Empty);
+			});
+			Assert.Equal("Handle", IDE.ModelView.SelectedElement.Name);
+
+			Run(delegate { Call(IDE.ErrorList, "tsmiShowErrorHelp_Click", grid, EventArgs.Empty); }, "OK");
+		}
+
+		[Fact]
+		public void FindListsTheMatchesAndSelectsOne()
+		{
+			OpenSample("find");
+			ListView results = Field<ListView>(Field<Find>(MainForm, "findResults1"), "lvResults");
+
+			// An empty search does not close the dialog.
+			Run(delegate { MenuItem("tsmiEdit", "tsmiEditFind").PerformClick(); }, "Find|", "Cancel");
+			Run(delegate { MenuItem("tsmiEdit", "tsmiEditFind").PerformClick(); }, "Find|andl");
+
+			Assert.Equal("Handle", results.Items.Cast<ListViewItem>().Single().Text);
+			Run(delegate
+			{
+				results.Items[0].Selected = true;
+				Call(results, "OnItemActivate", EventArgs.Empty);
+			});
+			Assert.Equal("Handle", IDE.ModelView.SelectedElement.Name);
+		}
+
+		[Fact]
+		public void WindowHideAndResetWindowLayout()
+		{
+			DockableWindow errorList = Field<DockableWindow>(MainForm, "dwErrorList");
+			Run(delegate { IDE.Commands["View.ErrorList"].Execute(); });
+
+			Run(delegate { MenuItem("windowToolStripMenuItem", "tsmiWindowHide").PerformClick(); });
+			Assert.Equal(DockSituation.None, errorList.DockSituation);
+
+			Run(delegate { MenuItem("windowToolStripMenuItem", "tsmiWindowResetWindowLayout").PerformClick(); });
+			Assert.Equal(DockSituation.Docked, errorList.DockSituation);
+		}
+	}
+}
