@@ -46,6 +46,8 @@ namespace ModelDesigner.Presentation
 			button.DialogResult = result;
 			button.SetBounds(ClientSize.Width - buttonCount * 81 - 6, ClientSize.Height - 34, 75, 23);
 			button.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+			// After the other controls, from left to right.
+			button.TabIndex = 100 - buttonCount;
 			Controls.Add(button);
 
 			return button;

@@ -22,6 +22,7 @@ namespace ModelDesigner.Presentation
 			lblError.Font = new Font(Font, FontStyle.Bold);
 			tbHelp.Multiline = true;
 			tbHelp.ReadOnly = true;
+			tbHelp.TabStop = false;
 			tbHelp.ScrollBars = ScrollBars.Vertical;
 			tbHelp.SetBounds(12, 48, 396, 124);
 			Controls.Add(tbHelp);

@@ -84,6 +84,13 @@ namespace ModelDesigner.Tools
 				if (clickedNode != null) {
 					SelectedNode = clickedNode;
 				}
+			} else if (e.Button == MouseButtons.Left) {
+				// Mono raises MouseDown before it selects the clicked node; selecting it here first
+				// keeps the order that Windows has.
+				TreeNode clickedNode = GetNodeAt (e.X, e.Y);
+				if (clickedNode != null && clickedNode.Bounds.Contains (e.Location)) {
+					SelectedNode = clickedNode;
+				}
 			}
 			base.OnMouseDown (e);
 		}
@@ -110,6 +117,24 @@ namespace ModelDesigner.Tools
 				}
 			}
 			base.OnMouseUp (e);
+		}
+
+		/// <summary>
+		/// Offers the key to the items of the ContextMenuStrip (F2 renames), which Mono, unlike
+		/// Windows, does not do.
+		/// </summary>
+		protected override bool ProcessCmdKey (ref Message msg, Keys keyData)
+		{
+			if (ContextMenuStrip != null) {
+				foreach (ToolStripItem item in ContextMenuStrip.Items) {
+					ToolStripMenuItem menuItem = item as ToolStripMenuItem;
+					if (menuItem != null && menuItem.ShortcutKeys == keyData && menuItem.Available && menuItem.Enabled) {
+						menuItem.PerformClick ();
+						return true;
+					}
+				}
+			}
+			return base.ProcessCmdKey (ref msg, keyData);
 		}
 
 		protected override void OnNotifyMessage (Message m)
