@@ -23,7 +23,7 @@ namespace ModelDesigner
 
 			// formIDE_Load closes the splash once the main window is ready.
 			SplashForm.Default.Show();
-			SplashForm.Default.Refresh();
+			Application.DoEvents();
 
 			Application.Run(new formIDE());
 		}
