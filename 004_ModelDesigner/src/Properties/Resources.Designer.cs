@@ -1,7 +1,6 @@
 namespace ModelDesigner.Properties
 {
 	using System.Drawing;
-	using System.Globalization;
 	using System.Resources;
 
 	/// <summary>
@@ -10,9 +9,8 @@ namespace ModelDesigner.Properties
 	internal class Resources
 	{
 		private static ResourceManager resourceMan;
-		private static CultureInfo resourceCulture;
 
-		internal static ResourceManager ResourceManager
+		private static ResourceManager ResourceManager
 		{
 			get
 			{
@@ -22,15 +20,9 @@ namespace ModelDesigner.Properties
 			}
 		}
 
-		internal static CultureInfo Culture
-		{
-			get { return resourceCulture; }
-			set { resourceCulture = value; }
-		}
-
 		private static Bitmap GetBitmap(string name)
 		{
-			return (Bitmap)ResourceManager.GetObject(name, resourceCulture);
+			return (Bitmap)ResourceManager.GetObject(name);
 		}
 
 		internal static Bitmap AddAssembly { get { return GetBitmap("AddAssembly"); } }
