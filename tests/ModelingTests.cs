@@ -81,6 +81,8 @@ namespace Park.Staff { public class Guard { public int badge; } }";
 			Assert.Equal("Persistent Structure", ticketType.Kind);
 			Assert.Same(ride, model.FindTypeElement("Park.Ride", "Park"));
 			Assert.Equal(new[] { "height", "Name", "ticket" }, ride.Elements.Select(e => e.Name).ToArray());
+			// The backing field of the auto-implemented Name is not offered.
+			Assert.Equal(new[] { "height", "tag", "ticket" }, ride.MappedType.DeclaredFields.Select(f => f.Name).OrderBy(n => n).ToArray());
 			Assert.Equal(9, model.GetElements(typeof(ModelElement)).Count());
 		}
 

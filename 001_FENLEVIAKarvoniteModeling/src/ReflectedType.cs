@@ -492,9 +492,9 @@ namespace FENLEVIA.Karvonite.Modeling
             foreach (System.Reflection.FieldInfo fieldInfo in Karvonite.PersistenceBoundaries.PersistenceModelHelper.GetDeclaredFields(type))
             {
                 reason = Karvonite.PersistenceBoundaries.PersistenceModelHelper.CanBePersistentField(fieldInfo);
-                // Static fields are left out entirely. Every other field is
+                // Compiler-generated backing fields are left out entirely. Every other field is
                 // listed, and a rejection shows as a tooltip.
-                if (reason != Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Static)
+                if (reason != Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.BackingField)
                 {
                     switch (reason)
                     {

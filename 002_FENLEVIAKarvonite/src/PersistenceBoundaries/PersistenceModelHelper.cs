@@ -136,6 +136,10 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			if (fieldInfo.IsLiteral)
 				return PersistentFieldRejectReason.Literal;
 
+			// Validate compiler-generated backing field
+			if (fieldInfo.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false))
+				return PersistentFieldRejectReason.BackingField;
+
 			// Validate IsStatic
 			if (fieldInfo.IsStatic)
 				return PersistentFieldRejectReason.Static;

@@ -23,6 +23,12 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 		Static,
 
 		/// <summary>
+		/// Specifies that the compiler-generated backing field of an auto-implemented property was rejected
+		/// for persistence.
+		/// </summary>
+		BackingField,
+
+		/// <summary>
 		/// Specifies that a field was rejected for persistence because there was no applicable predefined type,
 		/// class attributed as persistable, or struct attributed as persistable.
 		/// </summary>
