@@ -111,11 +111,6 @@ namespace FENLEVIA.Karvonite
 			get { return this.state == SlotProcessorState.Open; }
 		}
 
-		internal SlotProcessorState State
-		{
-			get { return this.state; }
-		}
-
 		private sealed class ReferenceComparer : IEqualityComparer<object>
 		{
 			bool IEqualityComparer<object>.Equals(object x, object y)
