@@ -30,14 +30,11 @@ namespace FENLEVIA.Karvonite
 		/// </summary>
 		internal ObjectLibraryHeader(Stream input)
 		{
-			byte[] buffer = new byte[Capacity];
-			int count = 0;
-			int read;
+			MemoryStream memory = new MemoryStream(Capacity);
+			StreamManager.CopyStream(input, Capacity, memory);
+			memory.Position = 0;
 
-			while (count < Capacity && (read = input.Read(buffer, count, Capacity - count)) > 0)
-				count += read;
-
-			using (XmlReader reader = XmlManager.CreateReader(new MemoryStream(buffer, 0, count), true))
+			using (XmlReader reader = XmlManager.CreateReader(memory, true))
 			{
 				reader.MoveToContent();
 				this.version = reader.GetAttribute("Version");
