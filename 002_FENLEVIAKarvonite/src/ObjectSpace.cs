@@ -127,6 +127,17 @@ namespace FENLEVIA.Karvonite
 		}
 
 		/// <summary>
+		/// Gives the information of the object library: its guid, the guid of the persistence
+		/// model it was created with, its version and its length.
+		/// </summary>
+		public ObjectLibraryInformation GetObjectLibraryInformation()
+		{
+			this.CheckOpen();
+
+			return this.objectLibrary.GetInformation();
+		}
+
+		/// <summary>
 		/// Gives the objects of the specified type, and of types derived from it, that are not
 		/// deleted; stored objects are read as they are asked for.
 		/// </summary>
@@ -154,6 +165,14 @@ namespace FENLEVIA.Karvonite
 
 			ObjectSlot slot = this.slotProcessor.GetSlot(instance);
 			return slot == null ? ObjectState.Untracked : slot.GetState();
+		}
+
+		/// <summary>
+		/// Gets the persistence model loaded from the persistence model file.
+		/// </summary>
+		public PersistenceModel PersistenceModel
+		{
+			get { return this.persistenceModel; }
 		}
 
 		/// <summary>

@@ -82,10 +82,15 @@ namespace Karvonite.Tests.Runtime
 			Assert.Equal(ObjectState.New, space.GetObjectState(customer));
 			space.AcceptChanges();
 			Assert.Equal(ObjectState.Unchanged, space.GetObjectState(first));
+			ObjectLibraryInformation information = space.GetObjectLibraryInformation();
+			Assert.Equal(space.PersistenceModel.Guid, information.PersistenceModelGuid);
+			Assert.NotEqual(0, information.Length);
 			space.Close();
 			Assert.Equal(ObjectSpaceState.Closed, space.State);
 
 			space = Open();
+			Assert.Equal(information.ObjectLibraryGuid, space.GetObjectLibraryInformation().ObjectLibraryGuid);
+			Assert.Equal(typeof(Order), space.PersistenceModel.Classes.Single(c => c.Name == "Order").PersistableType);
 			Order[] orders = space.GetObjects<Order>().OrderBy(o => o.number).ToArray();
 			Assert.Equal(new[] { 1, 2 }, orders.Select(o => o.number));
 			Assert.Equal(12.5m, orders[0].total.Amount);
