@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
 using System.Xml;
 
@@ -667,6 +668,7 @@ namespace FENLEVIA.Karvonite.Modeling
     /// <summary>
     /// All errors of the elements in the model.
     /// </summary>
+    [Browsable(false)]
     public ModelElementErrorCollection Errors
     {
       get
@@ -691,6 +693,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
+    [Browsable(false)]
     public bool Modified
     {
       get
@@ -711,6 +714,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
+    [Browsable(false)]
     public UndoEngine UndoEngine
     {
       get

@@ -96,9 +96,7 @@ namespace FENLEVIA.Karvonite.Modeling
 
     public override bool CanParent(Type type)
     {
-      // True only for TypeElement or its base types, not for ClassElement or StructElement
-      // themselves.
-      return type.IsAssignableFrom(typeof(TypeElement));
+      return typeof(TypeElement).IsAssignableFrom(type);
     }
   }
 

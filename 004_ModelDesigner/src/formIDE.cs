@@ -293,8 +293,8 @@ namespace ModelDesigner
 		}
 
 		/// <summary>
-		/// Returns true when there is nothing to save or the user chooses Yes or No. Returns false
-		/// only for Cancel.
+		/// Returns true when there is nothing to save, the user chooses No, or chooses Yes and the
+		/// model is saved. Returns false for Cancel, or when the model is still unsaved.
 		/// </summary>
 		private Boolean EnsureSaved()
 		{
@@ -308,7 +308,7 @@ namespace ModelDesigner
 			else if (result == DialogResult.Yes)
 				Save(false);
 
-			return true;
+			return result == DialogResult.No || !IDE.Model.Modified;
 		}
 
 		private void ErrorListUpdatedHandlingMethod(Object sender, EventArgs e)
@@ -452,30 +452,27 @@ namespace ModelDesigner
 			// dialog was cancelled and nothing is saved.
 			if (String.IsNullOrEmpty(fileName) || forceSaveAs)
 				fileName = Dialogs.SaveModelFileDialog("Untitled");
-			else
+
+			// Write permition: an existing file, whether the model's own or one chosen through
+			// Save As, is checked for read-only.
+			if (File.Exists(fileName) && new FileInfo(fileName).IsReadOnly)
 			{
-				// Write permition
-				FileInfo info = new FileInfo(fileName);
-				// Only an existing file name is checked for read-only. A name chosen through Save
-				// As skips this check.
-				if (info.IsReadOnly)
-				{
-					Dialogs.ShowWarning(String.Format(
-						"The persistence model file {0} cannot be saved because it is write-protected.", fileName));
-					return;
-				}
+				Dialogs.ShowWarning(String.Format(
+					"The persistence model file {0} cannot be saved because it is write-protected.", fileName));
+				return;
 			}
 
 			if (!String.IsNullOrEmpty(fileName))
 			{
 				SetAction("Save Started...");
 
-				// The status shows "File Saved" even when saving throws. If Model.Save throws, the
-				// recent list and settings are not updated.
+				// The status shows "File Saved" only when the model was saved. If Model.Save
+				// throws, the recent list and settings are not updated.
 				try
 				{
 					// Save model
 					IDE.Model.Save(fileName);
+					Text = Path.GetFileName(fileName) + " - Persistence Model Designer";
 
 					// Save recent item
 					IDE.RecentModels.Add(fileName);
@@ -484,7 +481,7 @@ namespace ModelDesigner
 					SaveSettings();
 				}
 				finally
-				{ SetAction("File Saved"); }
+				{ SetAction(IDE.Model.Modified ? "" : "File Saved"); }
 
                 // Refresh properties in case model properties where changed
                 IDE.PropertiesWindow.RefreshProperties();

@@ -450,7 +450,13 @@ namespace ModelDesigner.Documents
         {
             if (e.Button == MouseButtons.Left && !dragBox.IsEmpty && !dragBox.Contains(e.X, e.Y))
             {
+                TreeNode node = FindNode(dragElement);
                 tvModelView.DoDragDrop(GetDataObject(dragElement), DragDropEffects.Move | DragDropEffects.Link);
+
+                // The mouse-up that ends the drag never reaches the tree. After a refused or
+                // cancelled drag the dragged element is selected again, as a user selection.
+                tvModelView_MouseUp(sender, e);
+                tvModelView.SelectedNode = node;
             }
         }
 
@@ -634,6 +640,9 @@ namespace ModelDesigner.Documents
                     IDE.ModelView.Sort();
                     IDE.ModelView.EndUpdate();
                     IDE.Model.ResumeValidation();
+                    // The sort reselects the same node, so the commands are updated here for
+                    // the members now added.
+                    UpdateCommands();
 
                     IDE.ErrorList.EndUpdate();
 
@@ -765,11 +774,12 @@ namespace ModelDesigner.Documents
 
         /// <summary>
         /// Returns null rather than an empty array when nothing is selected, or when the node has
-        /// no tag, as for reference folders.
+        /// no tag, as for reference folders. A cleared node that Mono keeps as SelectedNode is no
+        /// longer in the tree and counts as nothing selected.
         /// </summary>
         object[] IPropertiesWindowClient.GetSelectedObjects()
         {
-            if (tvModelView.SelectedNode == null || tvModelView.SelectedNode.Tag == null)
+            if (tvModelView.SelectedNode == null || tvModelView.SelectedNode.TreeView == null || tvModelView.SelectedNode.Tag == null)
             {
                 return null;
             }
@@ -985,8 +995,8 @@ namespace ModelDesigner.Documents
         }
 
         /// <summary>
-        /// The node is removed from the tree, but only the removed element's own id leaves
-        /// nodesById. Ids of its descendants stay mapped to detached nodes until the next Populate.
+        /// The node is removed from the tree, and the ids of the removed element and of all it
+        /// holds leave nodesById, so an undone delete can populate them again.
         /// </summary>
         private void ElementRemovedHandlingMethod(object sender, ModelElementEventArgs e)
         {
@@ -1004,12 +1014,18 @@ namespace ModelDesigner.Documents
                 }
             }
 
-            if (nodesById.ContainsKey(e.Element.Id))
-            {
-                nodesById.Remove(e.Element.Id);
-            }
+            RemoveNodeIds(e.Element);
 
             OnSelect();
+        }
+
+        private void RemoveNodeIds(ModelElement element)
+        {
+            nodesById.Remove(element.Id);
+            foreach (ModelElement childElement in element.Elements)
+            {
+                RemoveNodeIds(childElement);
+            }
         }
 
         private TreeNode FindNode(ModelElement element)
@@ -1142,8 +1158,8 @@ namespace ModelDesigner.Documents
         /// <summary>
         /// Clears and rebuilds the whole tree and the id map from the current model. The populating
         /// flag stops AfterSelect from pushing the temporary selections made here back into the
-        /// model or the properties window. The finally block resets the flag and refreshes commands
-        /// even on the early returns.
+        /// model or the properties window. The finally block resets the flag, then shows the new
+        /// selection in the properties window and refreshes commands, even on the early returns.
         /// </summary>
         private void Populate()
         {
@@ -1157,7 +1173,7 @@ namespace ModelDesigner.Documents
                 nodesById.Clear();
 
                 // With no model open, the tree is left empty. The finally block still clears the
-                // flag and updates commands.
+                // flag, empties the properties window and updates commands.
                 if (IDE.Model == null)
                 {
                     return;
@@ -1200,7 +1216,7 @@ namespace ModelDesigner.Documents
             {
                 populating = false;
                 tvModelView.EndUpdate();
-                UpdateCommands();
+                OnSelect();
             }
         }
 
