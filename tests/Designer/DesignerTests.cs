@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -56,6 +57,10 @@ namespace Karvonite.Tests.Designer
 
 			Assert.Equal("open.kvtmodel - Persistence Model Designer", MainForm.Text);
 			Assert.Equal("Persistence Model\n Sample\n  References\n   mscorlib\n  Sample\n   Item\n    Handle\n    Name\n", TreeText());
+			Run(delegate { Tree.SelectedNode = Tree.Nodes[0]; });
+			object shown = Field<PropertyGrid>(IDE.PropertiesWindow, "propertyGrid").SelectedObject;
+			Assert.Equal(new[] { "FileName", "ReferencePaths" },
+				TypeDescriptor.GetProperties(shown, new Attribute[] { BrowsableAttribute.Yes }).Cast<PropertyDescriptor>().Select(p => p.Name).OrderBy(n => n));
 		}
 
 		[Fact]
@@ -94,11 +99,51 @@ namespace Karvonite.Tests.Designer
 			Run(delegate { MenuItem("tsmiEdit", "tsmiEditRedo").PerformClick(); });
 			Assert.Contains("    Code\n", TreeText());
 
-			Select<FieldElement>("Code");
+			// A deleted class comes back with the field it holds.
+			Select<ClassElement>("Book");
 			Run(delegate { Field<ToolStripMenuItem>(IDE.ModelView, "tsmiDelete").PerformClick(); }, "Yes");
-			Assert.DoesNotContain("Code", TreeText());
+			Assert.DoesNotContain("Book", TreeText());
 			Run(delegate { MenuItem("tsmiEdit", "tsmiEditUndo").PerformClick(); });
-			Assert.Contains("    Code\n", TreeText());
+			Assert.Contains("   Book\n    Code\n", TreeText());
+		}
+
+		[Fact]
+		public void DragMovesAClassToAnotherNamespace()
+		{
+			OpenSample("drag");
+			AssemblyElement assembly = Get(() => (AssemblyElement)IDE.Model.GetElements(typeof(AssemblyElement)).First());
+			NamespaceElement other = Get(() => IDE.Model.AddNewNamespace(assembly, "Other"));
+			DataObject data = new DataObject(typeof(ModelElement).FullName, Get(() => IDE.Model.GetElements(typeof(ClassElement)).First()));
+			Func<ModelElement, DragEventArgs> dragOver = delegate(ModelElement target)
+			{
+				return Get(delegate
+				{
+					IDE.ModelView.Select(target);
+					System.Drawing.Point point = Tree.PointToScreen(Tree.SelectedNode.Bounds.Location);
+					DragEventArgs e = new DragEventArgs(data, 0, point.X + 2, point.Y + 2, DragDropEffects.Move | DragDropEffects.Link, DragDropEffects.None);
+					Call(IDE.ModelView, "tvModelView_DragOver", Tree, e);
+					return e;
+				});
+			};
+
+			Assert.Equal(DragDropEffects.None, dragOver(assembly).Effect);
+			DragEventArgs drop = dragOver(other);
+			Assert.Equal(DragDropEffects.Move, drop.Effect);
+			Run(delegate { Call(IDE.ModelView, "tvModelView_DragDrop", Tree, drop); });
+
+			Assert.Contains("  Other\n   Item\n", TreeText());
+		}
+
+		[Fact]
+		public void BatchAddLeavesNothingToAdd()
+		{
+			OpenSample("batch");
+			Select<ClassElement>("Item");
+
+			Run(delegate { Field<ToolStripMenuItem>(IDE.ModelView, "tsmiBatchAdd").PerformClick(); }, "Add");
+
+			Assert.Contains("    Count\n", TreeText());
+			Assert.Empty(Field<ToolStripMenuItem>(IDE.ModelView, "tsmiAddField").DropDownItems);
 		}
 
 		[Fact]
@@ -126,8 +171,10 @@ namespace Karvonite.Tests.Designer
 			string fileName = Path.Combine(Folder, "saved.kvtmodel");
 
 			Run(delegate { MenuItem("tsmiFile", "tsmiFileSaveAs").PerformClick(); }, "Save|" + fileName);
+			Assert.Equal("saved.kvtmodel - Persistence Model Designer", MainForm.Text);
 			Run(delegate { MenuItem("tsmiFile", "tsmiFileClose").PerformClick(); });
 			Assert.Null(IDE.Model);
+			Assert.Equal("", Field<TextBox>(IDE.PropertiesWindow, "tbName").Text);
 			Run(delegate { Call(MainForm, "OpenFile", fileName); });
 
 			Assert.Equal(tree, TreeText());
@@ -145,6 +192,11 @@ namespace Karvonite.Tests.Designer
 			try
 			{
 				Run(delegate { MenuItem("tsmiFile", "tsmiFileSave").PerformClick(); }, "OK");
+				// Save As onto the same file: the dialog asks to overwrite, then the same warning.
+				Run(delegate { MenuItem("tsmiFile", "tsmiFileSaveAs").PerformClick(); }, "Save|" + fileName, "OK", "OK");
+				Assert.NotEqual("File Saved", Field<ToolStripStatusLabel>(MainForm, "tsslStatus").Text);
+				// Yes to saving changes that can't be saved leaves the model open.
+				Run(delegate { MenuItem("tsmiFile", "tsmiFileClose").PerformClick(); }, "Yes", "OK");
 
 				Assert.True(IDE.Model.Modified);
 				Assert.DoesNotContain("Count", File.ReadAllText(fileName));

@@ -85,7 +85,8 @@ namespace Sample
 
 		/// <summary>
 		/// Runs the action on the designer's thread and waits until it is idle. Each answer closes the next dialog that
-		/// opens: "Yes" clicks that button, "Open|path" first types the path into the dialog.
+		/// opens: "Yes" clicks that button, "Open|path" first types the path into the dialog, and a list of check boxes
+		/// is checked whole.
 		/// </summary>
 		internal static void Run(Action action, params string[] answers)
 		{
@@ -128,14 +129,21 @@ namespace Sample
 
 		static bool Answer(string answer)
 		{
-			Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Modal && f.Visible);
+			// The newest dialog is on top, as a message box over a file dialog.
+			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form && f.Modal && f.Visible);
 			if (dialog == null)
 				return false;
 
 			string[] parts = answer.Split('|');
 			if (parts.Length > 1)
 				Find<Control>(dialog, c => c is TextBox || c is ComboBox && ((ComboBox)c).DropDownStyle != ComboBoxStyle.DropDownList).Text = parts[1];
-			Find<Button>(dialog, b => b.Text.Replace("&", "") == parts[0]).PerformClick();
+			// A list of check boxes, as Batch Add has, is answered with all of them checked.
+			ListView list = Find<ListView>(dialog, l => l.CheckBoxes);
+			if (list != null)
+				foreach (ListViewItem item in list.Items)
+					item.Checked = true;
+			// Clicked once this call has returned, so a dialog that the click opens gets the next answer.
+			dialog.BeginInvoke((MethodInvoker)Find<Button>(dialog, b => b.Text.Replace("&", "") == parts[0]).PerformClick);
 			return true;
 		}
 
