@@ -248,14 +248,7 @@ namespace ModelDesigner
 
 				// Title updating
 				IDE.ModelFileClosed += delegate { Text = "Persistence Model Designer"; };
-				IDE.ModelFileOpened += delegate 
-				{
-					String fileName = IDE.Model.FileName;
-					if (String.IsNullOrEmpty(fileName))
-						fileName = "Untitled." + Model.DefaultExtension;
-
-					Text = Path.GetFileName(fileName) + " - Persistence Model Designer";
-				};
+				IDE.ModelFileOpened += delegate { UpdateTitle(); };
 
 				UpdateCommands();
 
@@ -472,7 +465,7 @@ namespace ModelDesigner
 				{
 					// Save model
 					IDE.Model.Save(fileName);
-					Text = Path.GetFileName(fileName) + " - Persistence Model Designer";
+					UpdateTitle();
 
 					// Save recent item
 					IDE.RecentModels.Add(fileName);
@@ -487,6 +480,18 @@ namespace ModelDesigner
                 IDE.PropertiesWindow.RefreshProperties();
 			}
 		}
+		/// <summary>
+		/// Names the model's file, or an untitled one, in the title.
+		/// </summary>
+		private void UpdateTitle()
+		{
+			String fileName = IDE.Model.FileName;
+			if (String.IsNullOrEmpty(fileName))
+				fileName = "Untitled." + Model.DefaultExtension;
+
+			Text = Path.GetFileName(fileName) + " - Persistence Model Designer";
+		}
+
 		private void SaveSettings()
 		{
 			// The path comes from IDE.Model.FileName, not from the name Save chose, and takes the

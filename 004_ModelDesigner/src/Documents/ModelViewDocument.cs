@@ -168,10 +168,26 @@ namespace ModelDesigner.Documents
         {
             get
             {
-                // Mono keeps a cleared node as SelectedNode; such a node is no longer in the tree.
+                if (SelectedNode != null)
+                {
+                    return SelectedNode.Tag as ModelElement;
+                }
+
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Gets the selected node, or null. Mono keeps a cleared node as SelectedNode; such a node
+        /// is no longer in the tree and counts as nothing selected.
+        /// </summary>
+        private TreeNode SelectedNode
+        {
+            get
+            {
                 if (tvModelView.SelectedNode != null && tvModelView.SelectedNode.TreeView != null)
                 {
-                    return tvModelView.SelectedNode.Tag as ModelElement;
+                    return tvModelView.SelectedNode;
                 }
 
                 return null;
@@ -774,18 +790,17 @@ namespace ModelDesigner.Documents
 
         /// <summary>
         /// Returns null rather than an empty array when nothing is selected, or when the node has
-        /// no tag, as for reference folders. A cleared node that Mono keeps as SelectedNode is no
-        /// longer in the tree and counts as nothing selected.
+        /// no tag, as for reference folders.
         /// </summary>
         object[] IPropertiesWindowClient.GetSelectedObjects()
         {
-            if (tvModelView.SelectedNode == null || tvModelView.SelectedNode.TreeView == null || tvModelView.SelectedNode.Tag == null)
+            if (SelectedNode == null || SelectedNode.Tag == null)
             {
                 return null;
             }
             else
             {
-                return new object[] { tvModelView.SelectedNode.Tag };
+                return new object[] { SelectedNode.Tag };
             }
         }
 
