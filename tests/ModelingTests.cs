@@ -22,6 +22,9 @@ namespace Park
 {
 	public class Ride { public int height; public object tag; public Ticket ticket; public string Name { get; set; } }
 	public struct Ticket { public decimal Price; }
+	public class Yard { protected internal int gate; public int[,] grid; public Pens pens; protected internal string Sign { get; set; } }
+	public class Pens : System.Collections.Generic.List<Pigs> { }
+	public class Pigs : System.Collections.Generic.List<Pens> { }
 }
 namespace Park.Staff { public class Guard { public int badge; } }";
 
@@ -84,6 +87,13 @@ namespace Park.Staff { public class Guard { public int badge; } }";
 			// The backing field of the auto-implemented Name is not offered.
 			Assert.Equal(new[] { "height", "tag", "ticket" }, ride.MappedType.DeclaredFields.Select(f => f.Name).OrderBy(n => n).ToArray());
 			Assert.Equal(9, model.GetElements(typeof(ModelElement)).Count());
+
+			// Protected internal members, a two-dimensional array and collections of each other.
+			IMappedType yard = assembly.MappedAssembly.GetType("Park.Yard");
+			Assert.Equal(MemberVisibility.ProtectedInternal, yard.GetDeclaredField("gate").MemberVisibility);
+			Assert.Equal(MemberVisibility.ProtectedInternal, yard.GetDeclaredProperty("Sign").MemberVisibility);
+			Assert.Equal("Int32", yard.GetDeclaredField("grid").FieldType.CollectionItemType.Name);
+			Assert.Equal("Pigs", yard.GetDeclaredField("pens").FieldType.CollectionItemType.Name);
 		}
 
 		[Fact]

@@ -121,8 +121,11 @@ namespace FENLEVIA.Karvonite.Modeling
             if (!type.IsGenericType)
                 return displayName;
 
-            // Remove the typical ` and the number of type arguments.
-            displayName = displayName.Substring(0, displayName.Length - 2);
+            // Remove the typical ` and the number of type arguments. A type nested in a generic type
+            // may have none.
+            int tick = displayName.IndexOf('`');
+            if (tick >= 0)
+                displayName = displayName.Substring(0, tick);
 
             // Get token for type arguments.
             string open = GetTypeArgumentOpenToken(language);

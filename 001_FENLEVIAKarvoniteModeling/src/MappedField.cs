@@ -33,8 +33,8 @@ namespace FENLEVIA.Karvonite.Modeling
         }
         
         /// <summary>
-        /// Same precedence as in MappedProperty: family first, so a family-and-assembly field is
-        /// caught by the second check.
+        /// Same precedence as in MappedProperty: family first, then family-and-assembly and
+        /// family-or-assembly (protected internal), both shown as ProtectedInternal.
         /// </summary>
         private MemberVisibility GetMemberVisibility(FieldInfo fieldInfo)
         {
@@ -43,7 +43,7 @@ namespace FENLEVIA.Karvonite.Modeling
                 return MemberVisibility.Protected;
             }
 
-            if (fieldInfo.IsFamilyAndAssembly)
+            if (fieldInfo.IsFamilyAndAssembly || fieldInfo.IsFamilyOrAssembly)
             {
                 return MemberVisibility.ProtectedInternal;
             }

@@ -22,7 +22,7 @@ namespace FENLEVIA.Karvonite.Modeling
         }
         
         /// <summary>
-        /// The IsFamilyAndAssembly accessor is shown as ProtectedInternal. Checking order decides
+        /// An IsFamilyAndAssembly or IsFamilyOrAssembly accessor is shown as ProtectedInternal. Checking order decides
         /// the label when flags overlap.
         /// </summary>
         private MemberVisibility GetAccessModifier(System.Reflection.MethodBase metd)
@@ -32,7 +32,7 @@ namespace FENLEVIA.Karvonite.Modeling
                 return MemberVisibility.Protected;
             }
 
-            if (metd.IsFamilyAndAssembly)
+            if (metd.IsFamilyAndAssembly || metd.IsFamilyOrAssembly)
             {
                 return MemberVisibility.ProtectedInternal;
             }

@@ -55,9 +55,17 @@ namespace FENLEVIA.Karvonite.Modeling
         /// Pass leaf as true for nested descriptions (member types, interfaces, item types). That
         /// stops the recursion from walking the whole type graph.
         /// </summary>
-        internal ReflectedType(Type type, Language language, bool leaf)
+        internal ReflectedType(Type type, Language language, bool leaf) : this(type, language, leaf, true)
         {
-            this.Populate(type, language, leaf);
+        }
+
+        /// <summary>
+        /// Item, key and value types are built without item types of their own, so collection types
+        /// whose items refer back to each other end there.
+        /// </summary>
+        private ReflectedType(Type type, Language language, bool leaf, bool itemTypes)
+        {
+            this.Populate(type, language, leaf, itemTypes);
         }
 		#endregion Constructors
 
@@ -383,10 +391,10 @@ namespace FENLEVIA.Karvonite.Modeling
             // can just return this one.  This avoids infinite looping that
             // could occur when a nested type (declared or generic) refers to
             // the containing type.
-            return ((object)newType == (object)mainType) ? this : new ReflectedType(newType, language, true);
+            return ((object)newType == (object)mainType) ? this : new ReflectedType(newType, language, true, false);
         }
 
-        private void Populate(Type type, Language language, bool leaf)
+        private void Populate(Type type, Language language, bool leaf, bool itemTypes)
         {
             if (type == null)
                 throw new ArgumentNullException("type");
@@ -444,13 +452,12 @@ namespace FENLEVIA.Karvonite.Modeling
             else
                 persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.None;
 
-            switch (persistableTypeKind)
+            switch (itemTypes ? persistableTypeKind : Karvonite.PersistenceBoundaries.PersistableTypeKind.None)
             {
                 case Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection:
-                    // An array is tagged Collection as well. For an array, collection is the
-                    // ICollection<T> it implements, which can be null for a multi-dimensional
-                    // array, and then GetGenericArguments throws.
-                    this.collectionItemType = EnsureReflectedType(type, collection.GetGenericArguments()[0], language);
+                    // An array is tagged Collection as well. A multi-dimensional array implements no
+                    // ICollection<T>, so its element type is the item type.
+                    this.collectionItemType = EnsureReflectedType(type, (collection == null) ? type.GetElementType() : collection.GetGenericArguments()[0], language);
                     break;
                 case Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary:
                     Type[] dictionaryGenericTypes = dictionary.GetGenericArguments();
