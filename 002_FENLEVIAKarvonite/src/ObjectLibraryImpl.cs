@@ -478,9 +478,11 @@ namespace FENLEVIA.Karvonite
 			this.mainStream.Position = 0;
 			this.header.TransactionGuid = Guid.Empty;
 			this.header.Write(this.mainStream);
+			this.mainStream.Flush();
 
-			// The header is cleared before the side file is deleted, so a crash in between leaves
-			// a clear header and a stray side file rather than a marked header with no backup.
+			// The header is cleared and flushed before the side file is deleted, so a crash in
+			// between leaves a clear header and a stray side file rather than a marked header
+			// with no backup.
 			File.Delete(this.TransactionFileName); // Mark successful transaction in library file by deleting the transaction file
 
 			// Mark end of transaction:

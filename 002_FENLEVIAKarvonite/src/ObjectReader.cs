@@ -439,7 +439,8 @@ namespace FENLEVIA.Karvonite
 
         /// <summary>
         /// Reads one "D" element. Members missing from the current type, or whose kind changed from
-        /// or to collection or dictionary, are skipped, so older stored data still loads.
+        /// or to collection or dictionary, or from structure, are skipped, so older stored data
+        /// still loads.
         /// </summary>
         private static void ReadDataMember(XmlReader r, SerializationContext context)
         {
@@ -485,6 +486,12 @@ namespace FENLEVIA.Karvonite
                     r.Read();
                     break;
                 default:
+                    // A stored structure whose member is now of another kind is skipped whole.
+                    if (persistableTypeKind == PersistableTypeKind.Structure && dataMember.PersistableTypeKind != PersistableTypeKind.Structure)
+                    {
+                        r.Skip();
+                        return;
+                    }
                     persistableTypeId = XmlConvert.ToInt32(r.GetAttribute("T"));
                     ReadDataMemberValue(r, context, persistableTypeKind, persistableTypeId, dataMember);
                     r.Read();
@@ -628,14 +635,14 @@ namespace FENLEVIA.Karvonite
 
         /// <summary>
         /// Members are read only when the stored persistent type id matches the expected type. On a
-        /// mismatch only the start tag is consumed.
+        /// mismatch the whole element is skipped, its end tag included.
         /// </summary>
         private static void ReadObject(XmlReader r, SerializationContext context)
         {
             int persistentTypeId = XmlConvert.ToInt32(r.GetAttribute("P"));
-            r.Read();
             if (persistentTypeId == context.PersistentType.Id)
             {
+                r.Read();
                 while (r.Name == "D")
                 {
                     ReadDataMember(r, context);
@@ -646,6 +653,10 @@ namespace FENLEVIA.Karvonite
                 {
                     r.Read();
                 }
+            }
+            else
+            {
+                r.Skip();
             }
         }
 

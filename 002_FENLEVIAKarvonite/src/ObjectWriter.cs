@@ -189,6 +189,11 @@ namespace FENLEVIA.Karvonite
 					{
 						WriteDataMemberValue(w, SerializePersistentObject(context, value));
 					}
+					else
+					{
+						// An object whose type is not in the model is stored as a null reference.
+						WriteDataMemberValue(w, SerializePersistentObject(context, null));
+					}
 					break;
 			}
 
@@ -213,12 +218,26 @@ namespace FENLEVIA.Karvonite
 				w.WriteAttributeString("T1", keyItemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
 				w.WriteAttributeString("T2", valueItemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
 
+				// An entry whose key or value is an object that is not written is left out whole, so
+				// the key and value lists stay paired by position.
+				List<object> keys = new List<object>();
+				List<object> values = new List<object>();
+				foreach (DictionaryEntry entry in dictionary)
+				{
+					if ((keyItemInfo.PersistableTypeKind != PersistableTypeKind.Class || ShouldWriteObject(context, entry.Key)) &&
+						(valueItemInfo.PersistableTypeKind != PersistableTypeKind.Class || ShouldWriteObject(context, entry.Value)))
+					{
+						keys.Add(entry.Key);
+						values.Add(entry.Value);
+					}
+				}
+
 				w.WriteStartElement("CL");
-				WriteCollectionItems(w, context, dictionary.Keys, keyItemInfo);
+				WriteCollectionItems(w, context, keys, keyItemInfo);
 				w.WriteEndElement();
 
 				w.WriteStartElement("CL");
-				WriteCollectionItems(w, context, dictionary.Values, valueItemInfo);
+				WriteCollectionItems(w, context, values, valueItemInfo);
 				w.WriteEndElement();
 			}
 			

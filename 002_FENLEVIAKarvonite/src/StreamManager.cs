@@ -30,8 +30,7 @@ namespace FENLEVIA.Karvonite
             byte[] writeBuffer = new byte[bufferSize];
             if(bytes <= bufferSize)
             {
-                input.Read(writeBuffer, 0, Convert.ToInt32(bytes));
-                output.Write(writeBuffer, 0, Convert.ToInt32(bytes));
+                output.Write(writeBuffer, 0, ReadBlock(input, writeBuffer, Convert.ToInt32(bytes)));
                 return;
             }
             long fragment = 0;
@@ -39,11 +38,27 @@ namespace FENLEVIA.Karvonite
             int numBlocks = Convert.ToInt32(Decimal.Truncate(bytes / ((decimal)bufferSize)));
             for(int i = 0;i < numBlocks;i++)
             {
-                fragment += input.Read(writeBuffer, 0, bufferSize);
-                output.Write(writeBuffer, 0 , bufferSize);
+                int read = ReadBlock(input, writeBuffer, bufferSize);
+                fragment += read;
+                output.Write(writeBuffer, 0 , read);
             }
-            fragment = input.Read(writeBuffer, 0, Convert.ToInt32(bytes - fragment));
+            fragment = ReadBlock(input, writeBuffer, Convert.ToInt32(bytes - fragment));
             output.Write(writeBuffer, 0, Convert.ToInt32(fragment));
+        }
+
+        /// <summary>
+        /// A read may return fewer bytes than asked for; this reads on until count bytes are in the
+        /// buffer or the input ends, and returns how many it read.
+        /// </summary>
+        private static int ReadBlock(Stream input, byte[] buffer, int count)
+        {
+            int read = 0;
+            int last;
+            while (read < count && (last = input.Read(buffer, read, count - read)) > 0)
+            {
+                read += last;
+            }
+            return read;
         }
     }
 }

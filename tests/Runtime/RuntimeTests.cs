@@ -15,7 +15,7 @@ namespace Karvonite.Tests.Runtime
   <Assemblies><Assembly Name=""Karvonite.Tests""><Namespaces><Namespace Name=""Shop.Model"">
     <Classes>
       <Class Id=""10"" Name=""Order"" Type=""Shop.Model.Order, Karvonite.Tests"" ChangeTrackingMode=""Default"">
-        <Fields><Field Id=""11"" Name=""number""/><Field Id=""13"" Name=""total""/><Field Id=""14"" Name=""customer""/><Field Id=""15"" Name=""tags""/></Fields>
+        <Fields><Field Id=""11"" Name=""number""/><Field Id=""13"" Name=""total""/><Field Id=""14"" Name=""customer""/><Field Id=""15"" Name=""tags""/><Field Id=""16"" Name=""weight""/><Field Id=""17"" Name=""share""/></Fields>
         <Properties><Property Id=""12"" Name=""Lines""/></Properties>
       </Class>
       <Class Id=""30"" Name=""OrderLine"" Type=""Shop.Model.OrderLine, Karvonite.Tests"">
@@ -23,6 +23,9 @@ namespace Karvonite.Tests.Runtime
       </Class>
       <Class Id=""40"" Name=""Customer"" Type=""Shop.Model.Customer, Karvonite.Tests"">
         <Fields/><Properties><Property Id=""41"" Name=""Name""/></Properties>
+      </Class>
+      <Class Id=""60"" Name=""Catalog"" Type=""Shop.Model.Catalog, Karvonite.Tests"">
+        <Fields><Field Id=""61"" Name=""customers""/></Fields><Properties/>
       </Class>
       <Class Id=""50"" Name=""Faulty"" Type=""Shop.Model.Faulty, Karvonite.Tests"">
         <Fields/><Properties><Property Id=""51"" Name=""Text""/></Properties>
@@ -64,7 +67,7 @@ namespace Karvonite.Tests.Runtime
 
 		static Order NewOrder(int number, Customer customer)
 		{
-			Order order = new Order { number = number, customer = customer, total = new Money { Amount = 12.5m } };
+			Order order = new Order { number = number, customer = customer, total = new Money { Amount = 12.5m }, weight = 0.1 + 0.2, share = 1f / 3 };
 			order.tags = new System.Collections.Generic.Dictionary<string, int> { { "rush", 1 } };
 			order.Lines = new System.Collections.Generic.List<OrderLine> { new OrderLine { Product = "Tea", Quantity = 3 }, null };
 			return order;
@@ -94,6 +97,8 @@ namespace Karvonite.Tests.Runtime
 			Order[] orders = space.GetObjects<Order>().OrderBy(o => o.number).ToArray();
 			Assert.Equal(new[] { 1, 2 }, orders.Select(o => o.number));
 			Assert.Equal(12.5m, orders[0].total.Amount);
+			Assert.Equal(0.1 + 0.2, orders[0].weight);
+			Assert.Equal(1f / 3, orders[0].share);
 			Assert.Equal(1, orders[0].tags["rush"]);
 			Assert.Equal(2, orders[0].Lines.Count);
 			Assert.Equal("Tea", orders[0].Lines[0].Product);
@@ -119,6 +124,48 @@ namespace Karvonite.Tests.Runtime
 			Assert.Equal("Bob", order.customer.Name);
 			Assert.Equal("Jam", order.Lines[2].Product);
 			space.Close();
+		}
+
+		[Fact]
+		public void ClassesHeldInADictionaryAreStoredAndObjectsOutsideTheModelReadBackAsNull()
+		{
+			ObjectSpace space = Open(create: true);
+			Catalog catalog = new Catalog();
+			catalog.customers = new System.Collections.Generic.Dictionary<string, Customer> { { "vip", new Vip() }, { "ann", new Customer { Name = "Ann" } } };
+			space.Add(catalog);
+			space.Add(NewOrder(1, new Vip()));
+			space.AcceptChanges();
+			space.Close();
+
+			space = Open();
+			Assert.Null(Assert.Single(space.GetObjects<Order>()).customer);
+			catalog = Assert.Single(space.GetObjects<Catalog>());
+			Assert.Equal("Ann", catalog.customers["ann"].Name);
+			Assert.Single(catalog.customers);
+			space.Close();
+		}
+
+		[Fact]
+		public void LaterMembersLoadWhenAStoredStructureNoLongerFitsItsMember()
+		{
+			ObjectSpace space = Open(create: true);
+			space.Add(NewOrder(1, new Customer { Name = "Ann" }));
+			space.AcceptChanges();
+			space.Close();
+
+			string stored = File.ReadAllText(modelFile);
+			// The structure member's id now names an int field; then the structure has another id.
+			foreach (string changed in new[]
+			{
+				stored.Replace("Id=\"11\" Name=\"number\"", "Id=\"13\" Name=\"number\"").Replace("Id=\"13\" Name=\"total\"", "Id=\"11\" Name=\"total\""),
+				stored.Replace("Structure Id=\"20\"", "Structure Id=\"22\"")
+			})
+			{
+				File.WriteAllText(modelFile, changed);
+				space = Open();
+				Assert.Equal(2, Assert.Single(space.GetObjects<Order>()).Lines.Count);
+				space.Close();
+			}
 		}
 
 		[Fact]

@@ -10,6 +10,8 @@ namespace Shop.Model
 		public Money total;
 		public Customer customer;
 		public Dictionary<string, int> tags;
+		public double weight;
+		public float share;
 
 		public List<OrderLine> Lines { get; set; }
 	}
@@ -36,6 +38,18 @@ namespace Shop.Model
 					this.PropertyChanged(this, new PropertyChangedEventArgs("Name"));
 			}
 		}
+	}
+
+	public class Catalog
+	{
+		public Dictionary<string, Customer> customers;
+	}
+
+	/// <summary>
+	/// A subclass that the model leaves out.
+	/// </summary>
+	public class Vip : Customer
+	{
 	}
 
 	public struct Money

@@ -58,8 +58,7 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			document.XmlResolver = null;
 			document.Load(stream);
 
-			// Expects the model element to be the second child node, after the XML declaration.
-			XmlNode modelNode = document.ChildNodes[1];
+			XmlNode modelNode = document.DocumentElement;
 
 			if (!XmlConvert.ToBoolean(modelNode.Attributes["IsValid"].Value))
 				throw new PersistenceModelException("Persistence Model file contains errors.");

@@ -223,9 +223,10 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			foreach (PersistentDataMember member in this.allMembers.Values)
 			{
 				// Stops at the first member that refers to a class, directly or as a collection
-				// item type.
+				// item, dictionary key or dictionary value type.
 				this.hasPersistentClasses = member.PersistableTypeKind == PersistableTypeKind.Class
-					|| member.PersistableTypeKind == PersistableTypeKind.Collection && member.CollectionItemInfo[0].PersistableTypeKind == PersistableTypeKind.Class;
+					|| member.PersistableTypeKind == PersistableTypeKind.Collection && member.CollectionItemInfo[0].PersistableTypeKind == PersistableTypeKind.Class
+					|| member.PersistableTypeKind == PersistableTypeKind.Dictionary && (member.CollectionItemInfo[0].PersistableTypeKind == PersistableTypeKind.Class || member.CollectionItemInfo[1].PersistableTypeKind == PersistableTypeKind.Class);
 				if (this.hasPersistentClasses)
 				{
 					break;

@@ -41,16 +41,16 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 			internal override bool CanTryParse { get { return true; } }
 
 			/// <summary>
-			/// On failure TryParse leaves l at 0, so the returned value is DateTime with 0 ticks
-			/// and the caller must check succeeded.
+			/// On failure, a text that is no tick count of a DateTime included, the returned value
+			/// is DateTime with 0 ticks and the caller must check succeeded.
 			/// </summary>
 			internal override object TryParse(string value, out bool succeeded)
 			{
 				long l;
 				succeeded = long.TryParse(
 					value, NumberStyles.Integer, NumberFormatInfo.InvariantInfo,
-					out l);
-				return new DateTime(l);
+					out l) && l >= DateTime.MinValue.Ticks && l <= DateTime.MaxValue.Ticks;
+				return new DateTime(succeeded ? l : 0);
 			}
 
 			public override object Parse(string value)

@@ -40,9 +40,8 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 
             public override string Serialize(object instance)
             {
-                // The default ToString format may not round-trip every double exactly, so reloaded
-                // values can differ in the last digits.
-                return ((double)instance).ToString(NumberFormatInfo.InvariantInfo);
+                // Seventeen significant digits read back as the very same double.
+                return ((double)instance).ToString("G17", NumberFormatInfo.InvariantInfo);
             }
         }
     }

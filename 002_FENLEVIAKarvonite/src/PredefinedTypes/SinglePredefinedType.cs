@@ -77,8 +77,8 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 			{
 			
 				// Invariant culture keeps the decimal point as '.' so TryParse and Parse can read
-				// the text back.
-				return ((float)instance).ToString(NumberFormatInfo.InvariantInfo);
+				// the text back; nine significant digits read back as the very same float.
+				return ((float)instance).ToString("G9", NumberFormatInfo.InvariantInfo);
 
 
 			} // Serialize
