@@ -68,12 +68,16 @@ namespace FENLEVIA.Karvonite.Modeling
         names[i] = this.mappedType.Interfaces[i].FullDisplayName;
       }
       this.implements = String.Join(", ", names);
-      // When there is no base type, baseType and inherits keep whatever they held before.
       if (this.mappedType.BaseType != null)
       {
         // May be null when the base type is not itself part of the model.
         this.baseType = this.Model.FindTypeElement(this.mappedType.BaseType);
         this.inherits = this.mappedType.BaseType.FullDisplayName;
+      }
+      else
+      {
+        this.baseType = null;
+        this.inherits = String.Empty;
       }
       return;
     }
@@ -153,22 +157,21 @@ namespace FENLEVIA.Karvonite.Modeling
       string message;
       bool hasLowerPriority = false;
       message = null;
-      // Dereferences Assembly.MappedAssembly without a null check, so it assumes the namespace's
-      // assembly is loaded here.
-      if (!hasLowerPriority && this.Assembly.MappedAssembly.InvalidTypes.Contains(this.FullName))
+      // An assembly that is not mapped leaves the type to the not-found check below.
+      if (!hasLowerPriority && this.Assembly.MappedAssembly != null && this.Assembly.MappedAssembly.InvalidTypes.Contains(this.FullName))
       {
-        message = String.Format("The type '{0}' is not supported as a persistent type.", FullName, ErrorLevel.FatalError);
+        message = String.Format("The type '{0}' is not supported as a persistent type.", FullName);
         hasLowerPriority = true;
       }
-      UpdateError(ModelElementError.TypeNotSupported, message);
+      UpdateError(ModelElementError.TypeNotSupported, message, ErrorLevel.FatalError);
       // Check if exists ...
       message = null;
       if (!hasLowerPriority && this.mappedType == null)
       {
-        message = String.Format("The type '{0}' could not be found.", FullName, ErrorLevel.FatalError);
+        message = String.Format("The type '{0}' could not be found.", FullName);
         hasLowerPriority = true;
       }
-      UpdateError(ModelElementError.TypeNotFound, message);
+      UpdateError(ModelElementError.TypeNotFound, message, ErrorLevel.FatalError);
       // Check the 'IsValueType' attribute for a persistent class ...
       message = null;
       // Only reached once the mapped type is known non-null, because the not-found check sets
