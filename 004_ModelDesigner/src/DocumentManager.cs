@@ -66,7 +66,7 @@ namespace ModelDesigner
 			set {
 				TabbedDocument tabbedDocument = FindTabbedDocument (value);
 				if (tabbedDocument != null) {
-					tabbedDocument.Close ();
+					tabbedDocument.Open ();
 				}
 			}
 		}

@@ -344,7 +344,7 @@ namespace ModelDesigner
 			if (!File.Exists(fname))
 				return;
 
-			using (System.IO.FileStream stream = new System.IO.FileStream(fname, FileMode.Open))
+			using (System.IO.FileStream stream = new System.IO.FileStream(fname, FileMode.Open, FileAccess.Read))
 			{
 				XmlDocument xmldoc = new XmlDocument();
 				// With no resolver, external DTDs and entities in the settings file are not
@@ -780,7 +780,12 @@ namespace ModelDesigner
 			{
 				BeginWait();
 				try
-				{ IDE.Model.UndoEngine.Redo(); }
+				{
+					IDE.Model.UndoEngine.Redo();
+
+					// As after Undo, the selection or the model properties may have changed.
+					IDE.PropertiesWindow.RefreshClientSelection();
+				}
 				finally
 				{ EndWait(); }
 			}

@@ -238,6 +238,19 @@ namespace Karvonite.Tests.Designer
 			Assert.Equal("Handle", IDE.ModelView.SelectedElement.Name);
 
 			Run(delegate { Call(IDE.ErrorList, "tsmiShowErrorHelp_Click", grid, EventArgs.Empty); }, "OK");
+
+			// A selected row hidden by its filter is no selection for the context menu.
+			ToolStripButton errors = Field<ToolStripButton>(IDE.ErrorList, "tsbErrors");
+			Run(delegate { Call(IDE.ErrorList, "dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(0, 0)); });
+			Run(delegate { errors.PerformClick(); });
+			try
+			{
+				Run(delegate { Field<ToolStripMenuItem>(IDE.ErrorList, "tsmiSelectOnModelView").PerformClick(); });
+			}
+			finally
+			{
+				Run(delegate { errors.PerformClick(); });
+			}
 		}
 
 		[Fact]

@@ -46,7 +46,8 @@ namespace ModelDesigner.Documents
         {
             InitializeComponent();
 
-            if (!DesignMode)
+            // DesignMode is not yet set in a constructor; the usage mode is.
+            if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
             {
                 tscomboLanguage.Items.Add(LanguageCSharp);
                 tscomboLanguage.Items.Add(LanguageVisualBasic);
@@ -627,6 +628,7 @@ namespace ModelDesigner.Documents
             if (form.ItemCount == 0)
             {
                 Dialogs.ShowInformation("All data members have been added.");
+                form.Dispose();
                 return;
             }
 
@@ -666,6 +668,7 @@ namespace ModelDesigner.Documents
                     IDE.MainForm.EndWait();
                 }
             }
+            form.Dispose();
         }
 
         #endregion Toolbar/menu item event handlers

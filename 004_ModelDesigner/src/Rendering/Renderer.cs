@@ -100,6 +100,8 @@ namespace ModelDesigner.Rendering
             // when the painted area changes size or position.
             if ( backgroundBrush == null || e.AffectedBounds != bounds )
             {
+                if ( backgroundBrush != null )
+                    backgroundBrush.Dispose();
                 backgroundBrush = this.CreateBrush( e.AffectedBounds );
                 bounds = e.AffectedBounds;
             }

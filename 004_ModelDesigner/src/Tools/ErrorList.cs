@@ -30,7 +30,8 @@ namespace ModelDesigner.Tools
         {
             InitializeComponent();
 
-            if (!DesignMode)
+            // DesignMode is not yet set in a constructor; the usage mode is.
+            if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
             {
                 IDE.ErrorList = this;
                 toolStrip1.Renderer = Renderer.IDEToolRenderer;
@@ -81,8 +82,8 @@ namespace ModelDesigner.Tools
 
             foreach (DataGridViewRow removeRow in removedRows)
             {
-                // Only the grid row is removed here; the entry in errors stays behind.
                 dataGridView1.Rows.Remove(removeRow);
+                errors.Remove(removeRow.Tag as ModelElementError);
             }
             UpdateControls();
             OnUpdated(EventArgs.Empty);
@@ -117,9 +118,12 @@ namespace ModelDesigner.Tools
 
         void ModelErrorRemovedHandlingMethod(object sender, ModelElementErrorEventArgs e)
         {
-            // The indexer throws KeyNotFoundException when the error has no row, for example after
-            // its element's rows were removed.
-            dataGridView1.Rows.Remove(errors[e.Error]);
+            // An error has no row once its element's rows were removed.
+            DataGridViewRow row;
+            if (errors.TryGetValue(e.Error, out row))
+            {
+                dataGridView1.Rows.Remove(row);
+            }
             errors.Remove(e.Error);
 
             UpdateControls();
@@ -243,6 +247,8 @@ namespace ModelDesigner.Tools
             }
 
             UpdateControls();
+            // A selected row that is now hidden is no selection for the commands.
+            UpdateCommands();
         }
  
         void UpdateCommands()
@@ -392,7 +398,7 @@ namespace ModelDesigner.Tools
         private void tsmiSelectOnModelView_Click(object sender, EventArgs e)
         {
             // Assumes a selection exists. UpdateCommands disables this item when SelectedError is
-            // null, but that state is refreshed only on cell click and on Populate.
+            // null, and runs on cell click, on Populate and when rows are shown or hidden.
             IDE.ModelView.Select( SelectedError.ElementId );
             IDE.DocumentManager.OpenDocument(IDE.ModelView);
         }

@@ -25,7 +25,8 @@ namespace ModelDesigner.Tools
 			lvResults.ItemActivate += ItemActivateHandlingMethod;
 			Controls.Add(lvResults);
 
-			if (!DesignMode)
+			// DesignMode is not yet set in a constructor; the usage mode is.
+			if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
 				IDE.ModelFileClosed += delegate { lvResults.Items.Clear(); };
 		}
 

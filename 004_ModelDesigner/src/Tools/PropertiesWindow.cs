@@ -40,7 +40,8 @@ namespace ModelDesigner.Tools
 			Controls.Add(propertyGrid);
 			Controls.Add(header);
 
-			if (!DesignMode)
+			// DesignMode is not yet set in a constructor; the usage mode is.
+			if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
 				IDE.PropertiesWindow = this;
 		}
 

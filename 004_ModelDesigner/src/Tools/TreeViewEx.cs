@@ -43,8 +43,8 @@ namespace ModelDesigner.Tools
 			OnValidateLabelEdit (vlee);
 
 			if (vlee.Cancel) {
-				// A rejected label puts back the text the node had when editing began.
-				e.Node.Text = editedLabel;
+				// A rejected label puts back the label shown before editing began.
+				e.Node.Text = viewedLabel;
 			} else {
 				base.OnAfterLabelEdit (e);
 			}
