@@ -22,8 +22,8 @@ namespace FENLEVIA.Karvonite.Modeling
         }
         
         /// <summary>
-        /// An IsFamilyAndAssembly or IsFamilyOrAssembly accessor is shown as ProtectedInternal. Checking order decides
-        /// the label when flags overlap.
+        /// An IsFamilyAndAssembly or IsFamilyOrAssembly accessor is shown as ProtectedInternal.
+        /// Checking order decides the label when flags overlap.
         /// </summary>
         private MemberVisibility GetAccessModifier(System.Reflection.MethodBase metd)
         {

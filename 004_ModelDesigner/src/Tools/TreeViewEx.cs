@@ -11,7 +11,6 @@ namespace ModelDesigner.Tools
 	{
 		private const int WM_TIMER = 0x0113;
 
-		private string editedLabel;
 		private bool TriggerLabelEdit = false;
 		private string viewedLabel;
 		private bool wasDoubleClick = false;
@@ -168,7 +167,6 @@ namespace ModelDesigner.Tools
 			NodeLabelEditEventArgs nlee = new NodeLabelEditEventArgs (mouseSelectedNode);
 			base.OnBeforeLabelEdit (nlee);
 			if (!nlee.CancelEdit) {
-				editedLabel = mouseSelectedNode.Text;
 				// LabelEdit is switched on only for this one edit; OnAfterLabelEdit switches it
 				// off again.
 				LabelEdit = true;
