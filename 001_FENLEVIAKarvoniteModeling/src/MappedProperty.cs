@@ -1,3 +1,4 @@
+using System.Reflection;
 using System;
 
 namespace FENLEVIA.Karvonite.Modeling
@@ -15,7 +16,7 @@ namespace FENLEVIA.Karvonite.Modeling
         private IReflectedType propertyType;
         private string toolTipText;
 
-        internal MappedProperty(System.Reflection.PropertyInfo propertyInfo, Language language, string toolTipText)
+        internal MappedProperty(PropertyInfo propertyInfo, Language language, string toolTipText)
         {
             this.toolTipText = toolTipText;
             this.Populate(propertyInfo, language);
@@ -25,24 +26,24 @@ namespace FENLEVIA.Karvonite.Modeling
         /// An IsFamilyAndAssembly or IsFamilyOrAssembly accessor is shown as ProtectedInternal.
         /// Checking order decides the label when flags overlap.
         /// </summary>
-        private MemberVisibility GetAccessModifier(System.Reflection.MethodBase metd)
+        private MemberVisibility GetAccessModifier(MethodBase method)
         {
-            if (metd.IsFamily)
+            if (method.IsFamily)
             {
                 return MemberVisibility.Protected;
             }
 
-            if (metd.IsFamilyAndAssembly || metd.IsFamilyOrAssembly)
+            if (method.IsFamilyAndAssembly || method.IsFamilyOrAssembly)
             {
                 return MemberVisibility.ProtectedInternal;
             }
 
-            if (metd.IsPrivate)
+            if (method.IsPrivate)
             {
                 return MemberVisibility.Private;
             }
 
-            if (metd.IsAssembly)
+            if (method.IsAssembly)
             {
                 return MemberVisibility.Internal;
             }
@@ -50,7 +51,7 @@ namespace FENLEVIA.Karvonite.Modeling
             return MemberVisibility.Public;
         }
 
-        private void Populate(System.Reflection.PropertyInfo propertyInfo, Language language)
+        private void Populate(PropertyInfo propertyInfo, Language language)
         {
             this.canRead = propertyInfo.CanRead;
             this.canWrite = propertyInfo.CanWrite;

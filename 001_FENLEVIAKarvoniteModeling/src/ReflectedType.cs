@@ -1,5 +1,8 @@
+using FENLEVIA.Karvonite.PersistenceBoundaries;
+using FENLEVIA.Karvonite.PredefinedTypes;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
+using System.Reflection;
 using System;
 
 namespace FENLEVIA.Karvonite.Modeling
@@ -43,7 +46,7 @@ namespace FENLEVIA.Karvonite.Modeling
         private string fullDisplayName;
         private string name;
         private string namespace_;
-        private Karvonite.PersistenceBoundaries.PersistableTypeKind persistableTypeKind;
+        private PersistableTypeKind persistableTypeKind;
 		#endregion Private Member Variables
 
 		#region Constructors
@@ -370,7 +373,7 @@ namespace FENLEVIA.Karvonite.Modeling
             }
         }
         
-        public Karvonite.PersistenceBoundaries.PersistableTypeKind PersistableTypeKind
+        public PersistableTypeKind PersistableTypeKind
         {
             get
             {
@@ -413,22 +416,21 @@ namespace FENLEVIA.Karvonite.Modeling
             this.displayName = DisplayManager.GetDisplayName(type, language, false);
             this.fullDisplayName = DisplayManager.GetDisplayName(type, language, true);
             this.globalAssemblyCache = type.Assembly.GlobalAssemblyCache;
-            this.hasDefaultConstructor = (Karvonite.PersistenceBoundaries.PersistenceModelHelper.GetDefaultConstructor(
-                type) != null);
+            this.hasDefaultConstructor = (PersistenceModelHelper.GetDefaultConstructor(type) != null);
             this.isAbstract = type.IsAbstract;
             this.isArray = type.IsArray;
             // A dictionary also implements ICollection of KeyValuePair, so it is excluded here.
             // Otherwise it would be classified twice.
             this.isCollection = !isArray && (dictionary == null) && (collection != null);
             this.isClass = type.IsClass;
-            this.isDictionary = !(dictionary == null);
+            this.isDictionary = (dictionary != null);
             this.isEnum = type.IsEnum;
             this.isGenericType = type.IsGenericType;
             this.isInterface = type.IsInterface;
             this.isPublic = type.IsPublic;
             // Generic types are excluded before the predefined check, so a closed generic never
             // counts as predefined.
-            this.isPredefined = !IsGenericType && Karvonite.PredefinedTypes.PredefinedType.IsPredefinedType(type);
+            this.isPredefined = !IsGenericType && PredefinedType.IsPredefinedType(type);
             this.isSealed = type.IsSealed;
             this.isValueType = type.IsValueType;
             // Example: "System.String,mscorlib", the full name and the simple assembly name with
@@ -438,28 +440,28 @@ namespace FENLEVIA.Karvonite.Modeling
             // Order matters here. Enum and dictionary checks must come before collection, and
             // predefined before value type, because several flags can be true at once.
             if (isEnum)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Enumeration;
+                persistableTypeKind = PersistableTypeKind.Enumeration;
             else if (isDictionary)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary;
+                persistableTypeKind = PersistableTypeKind.Dictionary;
             else if (isArray || isCollection)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection;
+                persistableTypeKind = PersistableTypeKind.Collection;
             else if (isPredefined)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.PredefinedType;
+                persistableTypeKind = PersistableTypeKind.PredefinedType;
             else if (isValueType)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Structure;
+                persistableTypeKind = PersistableTypeKind.Structure;
             else if (isClass)
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.Class;
+                persistableTypeKind = PersistableTypeKind.Class;
             else
-                persistableTypeKind = Karvonite.PersistenceBoundaries.PersistableTypeKind.None;
+                persistableTypeKind = PersistableTypeKind.None;
 
-            switch (itemTypes ? persistableTypeKind : Karvonite.PersistenceBoundaries.PersistableTypeKind.None)
+            switch (itemTypes ? persistableTypeKind : PersistableTypeKind.None)
             {
-                case Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection:
+                case PersistableTypeKind.Collection:
                     // An array is tagged Collection as well. A multi-dimensional array implements no
                     // ICollection<T>, so its element type is the item type.
                     this.collectionItemType = EnsureReflectedType(type, (collection == null) ? type.GetElementType() : collection.GetGenericArguments()[0], language);
                     break;
-                case Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary:
+                case PersistableTypeKind.Dictionary:
                     Type[] dictionaryGenericTypes = dictionary.GetGenericArguments();
                     this.dictionaryKeyType = EnsureReflectedType(type, dictionaryGenericTypes[0], language);
                     this.dictionaryValueType = EnsureReflectedType(type, dictionaryGenericTypes[1], language);
@@ -493,22 +495,22 @@ namespace FENLEVIA.Karvonite.Modeling
         private void PopulateDeclaredFields(Type type, Language language)
         {
             List<IMappedField> list = new List<IMappedField>();
-            Karvonite.PersistenceBoundaries.PersistentFieldRejectReason reason;
+            PersistentFieldRejectReason reason;
             string toolTip;
 
-            foreach (System.Reflection.FieldInfo fieldInfo in Karvonite.PersistenceBoundaries.PersistenceModelHelper.GetDeclaredFields(type))
+            foreach (FieldInfo fieldInfo in PersistenceModelHelper.GetDeclaredFields(type))
             {
-                reason = Karvonite.PersistenceBoundaries.PersistenceModelHelper.CanBePersistentField(fieldInfo);
+                reason = PersistenceModelHelper.CanBePersistentField(fieldInfo);
                 // Compiler-generated backing fields are left out entirely. Every other field is
                 // listed, and a rejection shows as a tooltip.
-                if (reason != Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.BackingField)
+                if (reason != PersistentFieldRejectReason.BackingField)
                 {
                     switch (reason)
                     {
-                        case Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Literal:
+                        case PersistentFieldRejectReason.Literal:
                             toolTip = "Field is a constant and cannot be modified at runtime.";
                             break;
-                        case Karvonite.PersistenceBoundaries.PersistentFieldRejectReason.Unsupported:
+                        case PersistentFieldRejectReason.Unsupported:
                             toolTip = "The type of the field is not supported.";
                             break;
                         default:
@@ -526,27 +528,27 @@ namespace FENLEVIA.Karvonite.Modeling
         private void PopulateDeclaredProperties(Type type, Language language)
         {
             List<IMappedProperty> list = new List<IMappedProperty>();
-            Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason reason;
+            PersistentPropertyRejectReason reason;
             string toolTip;
 
-            foreach (System.Reflection.PropertyInfo propertyInfo in Karvonite.PersistenceBoundaries.PersistenceModelHelper.GetDeclaredProperties(type))
+            foreach (PropertyInfo propertyInfo in PersistenceModelHelper.GetDeclaredProperties(type))
             {
-                reason = Karvonite.PersistenceBoundaries.PersistenceModelHelper.CanBePersistentProperty(propertyInfo);
+                reason = PersistenceModelHelper.CanBePersistentProperty(propertyInfo);
                 // Properties rejected for these two reasons are skipped and never shown. Other
                 // rejections stay in the list with an explanatory tooltip.
                 switch (reason)
                 {
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.ExplicitInterfaceMember:
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.Static:
+                    case PersistentPropertyRejectReason.ExplicitInterfaceMember:
+                    case PersistentPropertyRejectReason.Static:
                         continue;
                 }
 
                 switch (reason)
                 {
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.NotReadWrite:
+                    case PersistentPropertyRejectReason.NotReadWrite:
                         toolTip = "Property must be read-write.";
                         break;
-                    case Karvonite.PersistenceBoundaries.PersistentPropertyRejectReason.Unsupported:
+                    case PersistentPropertyRejectReason.Unsupported:
                         toolTip = "The type of the property is not supported.";
                         break;
                     default:
