@@ -42,7 +42,7 @@ namespace FENLEVIA.Karvonite.Modeling
 				return;
 			}
 
-			mappedProperty = ((IReflectedType) TypeElement.MappedType).GetDeclaredProperty(Name);
+			mappedProperty = TypeElement.MappedType.GetDeclaredProperty(Name);
 		}
 		#endregion
 
@@ -132,7 +132,7 @@ namespace FENLEVIA.Karvonite.Modeling
 			ClassElement classElement = Parent as ClassElement;
 			if (!hasFatalErrors && classElement != null)
 			{
-				foreach (string s in ((IReflectedType) classElement.MappedType).BaseTypes)
+				foreach (string s in classElement.MappedType.BaseTypes)
 				{
 					// Each base type entry is split at its first comma into two parts for the
 					// lookup, for example "A.B, Asm" gives "A.B" and " Asm". An entry without a
@@ -149,7 +149,7 @@ namespace FENLEVIA.Karvonite.Modeling
 					{
 						str = string.Format(
 							"'{0}': a persistent property with the same name is already declared in the '{1}' class.", 
-							Name, ((IReflectedType) te.MappedType).FullDisplayName);
+							Name, te.MappedType.FullDisplayName);
 						hasFatalErrors = true;
 						// Stops at the first base type that declares the same name, so only one
 						// clash is reported.
@@ -214,7 +214,7 @@ namespace FENLEVIA.Karvonite.Modeling
 		}
 
 
-		public override bool CanParent(System.Type type)
+		public override bool CanParent(Type type)
 		{
 			return false;
 		}
@@ -256,17 +256,17 @@ namespace FENLEVIA.Karvonite.Modeling
 			{
 				if (mappedProperty == null) return string.Empty;
 				// Kinds that are not listed here give an empty string.
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Enumeration) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == PersistableTypeKind.Enumeration) 
 					return "Enumeration";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == PersistableTypeKind.Collection) 
 					return "Collection";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == PersistableTypeKind.Dictionary) 
 					return "Dictionary";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.PredefinedType) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == PersistableTypeKind.PredefinedType) 
 					return "Predefined Type";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Structure) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == PersistableTypeKind.Structure) 
 					return "Persistent Structure";
-				if (mappedProperty.PropertyType.PersistableTypeKind == Karvonite.PersistenceBoundaries.PersistableTypeKind.Class) 
+				if (mappedProperty.PropertyType.PersistableTypeKind == PersistableTypeKind.Class) 
 					return "Persistent Class";
 				return string.Empty;
 			}
