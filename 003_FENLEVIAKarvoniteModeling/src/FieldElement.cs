@@ -104,11 +104,11 @@ namespace FENLEVIA.Karvonite.Modeling
         ClassElement classElement = this.Parent as ClassElement;
         if (classElement != null)
         {
-          foreach (string baseTypesFullName in classElement.MappedType.BaseTypes)
+          foreach (string baseTypeName in classElement.MappedType.BaseTypes)
           {
             // Each base entry is expected as "type,assembly"; an entry without a comma throws on
             // nameParts[1].
-            string[] nameParts = baseTypesFullName.Split(new char[] { ',' });
+            string[] nameParts = baseTypeName.Split(new char[] { ',' });
             TypeElement element = this.Model.FindTypeElement(nameParts[0], nameParts[1]);
             if (element != null && element.Elements.Find<FieldElement>(this.Name) != null)
             {

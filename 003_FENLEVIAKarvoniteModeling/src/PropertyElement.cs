@@ -81,75 +81,75 @@ namespace FENLEVIA.Karvonite.Modeling
 			// checks below run for it.
 			bool hasFatalErrors = TypeElement.MappedType == null; // do not repeat such an error
 
-			string str = null;
+			string message = null;
 			if (!hasFatalErrors && mappedProperty == null)
 			{
-				str = string.Format("The type '{0}' does not declare a property with the name '{1}'.", 
+				message = string.Format("The type '{0}' does not declare a property with the name '{1}'.", 
 					TypeElement.FullName, Name);
 				hasFatalErrors = true;
 			}
 			// Every check calls UpdateError even when it passes. A null message appears to clear
 			// an error left by an earlier validation.
-			UpdateError(ModelElementError.PropertyNotFound, str, ErrorLevel.FatalError);
+			UpdateError(ModelElementError.PropertyNotFound, message, ErrorLevel.FatalError);
 
-			str = null;
+			message = null;
 			// The checks run in order and stop at the first failure, so at most one of these
 			// errors is set at a time. Later checks rely on mappedProperty being non-null.
 			if (!hasFatalErrors && !Model.IsValidPropertyType(mappedProperty))
 			{
-				str = string.Format("The type of the property '{0}' is not a persistable type.", Name);
+				message = string.Format("The type of the property '{0}' is not a persistable type.", Name);
 				hasFatalErrors = true;
 			}
-			UpdateError(ModelElementError.PropertyTypeIsNotPersistable, str);
+			UpdateError(ModelElementError.PropertyTypeIsNotPersistable, message);
 
-			str = null;
+			message = null;
 			if (!hasFatalErrors)
 			{
 				if (!mappedProperty.CanRead || !mappedProperty.CanWrite)
 				{
-					str = string.Format("The property '{0}' must be read-write. Try to add use a field instead.", Name);
+					message = string.Format("The property '{0}' must be read-write. Try to add use a field instead.", Name);
 					hasFatalErrors = true;
 				}
 			}
-			UpdateError(ModelElementError.PropertyMustBeReadWrite, str);
+			UpdateError(ModelElementError.PropertyMustBeReadWrite, message);
 
-			str = null;
+			message = null;
 			// Only structures are checked here. A structure property may not refer to a type the
 			// model holds as a persistent class.
 			if (!hasFatalErrors && Parent is StructElement)
 			{
-				ClassElement ce = Model.FindTypeElement(mappedProperty.PropertyType) as ClassElement;
-				if (ce != null)
+				ClassElement element = Model.FindTypeElement(mappedProperty.PropertyType) as ClassElement;
+				if (element != null)
 				{
-					str = string.Format("'{0}': The type of a persistent property declared in a persistent structure cannot be a persistent class.", Name);
+					message = string.Format("'{0}': The type of a persistent property declared in a persistent structure cannot be a persistent class.", Name);
 					hasFatalErrors = true;
 				}
 			}
-			UpdateError(ModelElementError.PropertyTypeInStructReferencesPersistentClass, str);
+			UpdateError(ModelElementError.PropertyTypeInStructReferencesPersistentClass, message);
 
 
-			str = null;
+			message = null;
 			ClassElement classElement = Parent as ClassElement;
 			if (!hasFatalErrors && classElement != null)
 			{
-				foreach (string s in classElement.MappedType.BaseTypes)
+				foreach (string baseTypeName in classElement.MappedType.BaseTypes)
 				{
 					// Each base type entry is split at its first comma into two parts for the
 					// lookup, for example "A.B, Asm" gives "A.B" and " Asm". An entry without a
-					// comma throws IndexOutOfRangeException at ss[1].
-					string[] ss = s.Split(',');
-					TypeElement te = Model.FindTypeElement(ss[0], ss[1]);
-					if (te == null) 
+					// comma throws IndexOutOfRangeException at nameParts[1].
+					string[] nameParts = baseTypeName.Split(',');
+					TypeElement baseElement = Model.FindTypeElement(nameParts[0], nameParts[1]);
+					if (baseElement == null) 
 					{
 						// Base types that are not in the model cannot clash with this property and
 						// are skipped.
 						continue;
 					}
-					if (te.Elements.Find<PropertyElement>(Name) != null)
+					if (baseElement.Elements.Find<PropertyElement>(Name) != null)
 					{
-						str = string.Format(
+						message = string.Format(
 							"'{0}': a persistent property with the same name is already declared in the '{1}' class.", 
-							Name, te.MappedType.FullDisplayName);
+							Name, baseElement.MappedType.FullDisplayName);
 						hasFatalErrors = true;
 						// Stops at the first base type that declares the same name, so only one
 						// clash is reported.
@@ -157,23 +157,23 @@ namespace FENLEVIA.Karvonite.Modeling
 					}
 				}
 			}
-			UpdateError(ModelElementError.PropertyDeclaredInBaseType, str);
+			UpdateError(ModelElementError.PropertyDeclaredInBaseType, message);
 			
-			str = null;
+			message = null;
 			if (!hasFatalErrors)
 			{
 				if (mappedProperty.PropertyType.IsCollection || mappedProperty.PropertyType.IsDictionary)
 				{
 					if (!mappedProperty.PropertyType.HasDefaultConstructor)
 					{
-						str = string.Format("'{0}': collection or dictionary has no default constructor.", Name);
+						message = string.Format("'{0}': collection or dictionary has no default constructor.", Name);
 						hasFatalErrors = true;
 					}
 				}
 			}
 			// A missing default constructor is only a warning, yet it still sets hasFatalErrors,
 			// so any check added after it would be skipped.
-			UpdateError(ModelElementError.PropertyTypeHasNoDefaultConstructor, str, ErrorLevel.Warning);
+			UpdateError(ModelElementError.PropertyTypeHasNoDefaultConstructor, message, ErrorLevel.Warning);
 
 		}
 		#endregion
