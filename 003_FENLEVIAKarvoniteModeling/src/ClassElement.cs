@@ -45,7 +45,7 @@ namespace FENLEVIA.Karvonite.Modeling
     [DisplayName("Change Tracking")]
     [Description("Indicates which method will be used to track object changes.")]
     [DefaultValue(ChangeTrackingMode.Default)]
-    [Category("Behavior")]
+    [Category(BehaviorCategory)]
     public ChangeTrackingMode ChangeTracking
     {
       get

@@ -150,7 +150,7 @@ namespace FENLEVIA.Karvonite.Modeling
     private const string PropertiesCategory = "Member Properties";
 
     [Description("Specify the field's access modifier.")]
-    [Category("Member Properties")]
+    [Category(PropertiesCategory)]
     public string Access
     {
       get
@@ -168,7 +168,7 @@ namespace FENLEVIA.Karvonite.Modeling
       return false;
     }
 
-    [Category("Member Properties")]
+    [Category(PropertiesCategory)]
     [Browsable(true)]
     public override int Id
     {
@@ -200,7 +200,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Member Properties")]
+    [Category(PropertiesCategory)]
     [Description("The kind of persistable type of the field.")]
     [DisplayName("Persistable Type Kind")]
     public string PersistableTypeKind_
@@ -239,7 +239,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Member Properties")]
+    [Category(PropertiesCategory)]
     [Description("The type of the field.")]
     public string Type
     {

@@ -186,7 +186,7 @@ namespace FENLEVIA.Karvonite.Modeling
 		}
 
 		[Description("Specify the property's access modifier.")]
-		[Category("Member Properties")]
+		[Category(PropertiesCategory)]
 		public string Access
 		{
 			get
@@ -199,7 +199,7 @@ namespace FENLEVIA.Karvonite.Modeling
 			}
 		}
 
-		[Category("Member Properties")]
+		[Category(PropertiesCategory)]
 		[Description("Specify the read/write characteristics of the property.")]
 		public string Accessors
 		{
@@ -220,7 +220,7 @@ namespace FENLEVIA.Karvonite.Modeling
 		}
 
 
-		[Category("Member Properties")]
+		[Category(PropertiesCategory)]
 		[Browsable(true)]
 		public override int Id
 		{
@@ -247,7 +247,7 @@ namespace FENLEVIA.Karvonite.Modeling
 			}
 		}
 
-		[Category("Member Properties")]
+		[Category(PropertiesCategory)]
 		[Description("The kind of persistable type of the property.")]
 		[DisplayName("Persistable Type Kind")]
 		public string PersistableTypeKind_
@@ -274,7 +274,7 @@ namespace FENLEVIA.Karvonite.Modeling
 
 		
 		[Description("The type of the property.")]
-		[Category("Member Properties")]
+		[Category(PropertiesCategory)]
 		public string Type
 		{
 			get

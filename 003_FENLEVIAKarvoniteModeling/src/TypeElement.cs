@@ -108,7 +108,7 @@ namespace FENLEVIA.Karvonite.Modeling
           new FieldElement(this.Model, this, child);
         }
       }
-      foreach (XmlNode child in node[PropertiesCategory])
+      foreach (XmlNode child in node["Properties"])
       {
         new PropertyElement(this.Model, this, child);
       }
@@ -132,7 +132,7 @@ namespace FENLEVIA.Karvonite.Modeling
         field.Write(writer);
       }
       writer.WriteEndElement();
-      writer.WriteStartElement(PropertiesCategory);
+      writer.WriteStartElement("Properties");
       foreach (PropertyElement prop in this.Elements.GetItems(typeof(PropertyElement)))
       {
         prop.Write(writer);
@@ -211,14 +211,11 @@ namespace FENLEVIA.Karvonite.Modeling
       return;
     }
 
-    /// <summary>
-    /// Used both as the XML element name and must match what OnRead expects.
-    /// </summary>
     protected const string PropertiesCategory = "Properties";
 
     [Description("Specifies the access level of the type.")]
     [MergableProperty(false)]
-    [Category("Properties")]
+    [Category(PropertiesCategory)]
     public string Access
     {
       get
@@ -262,7 +259,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Properties")]
+    [Category(PropertiesCategory)]
     [Description("The fully qualified name of the type.")]
     [DisplayName("Full Name")]
     [MergableProperty(false)]
@@ -284,7 +281,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Properties")]
+    [Category(PropertiesCategory)]
     [Browsable(true)]
     public override int Id
     {
@@ -294,7 +291,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Properties")]
+    [Category(PropertiesCategory)]
     [Description("The interfaces implemented by this type.")]
     public string Implements
     {
@@ -304,7 +301,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Properties")]
+    [Category(PropertiesCategory)]
     [Description("Defines the way this type participates in inheritance.")]
     [DisplayName("Inheritance Modifier")]
     public string InheritanceModifier_
@@ -319,7 +316,7 @@ namespace FENLEVIA.Karvonite.Modeling
       }
     }
 
-    [Category("Properties")]
+    [Category(PropertiesCategory)]
     [Description("The base type.")]
     public string Inherits
     {
