@@ -48,16 +48,16 @@ namespace FENLEVIA.Karvonite.Modeling
         return false;
       }
       UnicodeCategory category;
-      for (int count = 0; count < name.Length; ++count)
+      for (int i = 0; i < name.Length; ++i)
       {
-        category = Char.GetUnicodeCategory(name[count]);
-        if (count == 0 && category == UnicodeCategory.DecimalDigitNumber)
+        category = Char.GetUnicodeCategory(name[i]);
+        if (i == 0 && category == UnicodeCategory.DecimalDigitNumber)
         {
           return false;
         }
         if (category != UnicodeCategory.UppercaseLetter && category != UnicodeCategory.LowercaseLetter &&
           category != UnicodeCategory.TitlecaseLetter && category != UnicodeCategory.DecimalDigitNumber &&
-          name[count] != '_')
+          name[i] != '_')
         {
           return false;
         }
