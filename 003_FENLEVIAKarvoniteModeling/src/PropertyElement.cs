@@ -79,14 +79,14 @@ namespace FENLEVIA.Karvonite.Modeling
 
 			// An unmapped parent type is reported on the type itself, so none of the property
 			// checks below run for it.
-			bool hasFatalErrors = TypeElement.MappedType == null; // do not repeat such an error
+			bool hasLowerPriority = TypeElement.MappedType == null; // do not repeat such an error
 
 			string message = null;
-			if (!hasFatalErrors && mappedProperty == null)
+			if (!hasLowerPriority && mappedProperty == null)
 			{
 				message = string.Format("The type '{0}' does not declare a property with the name '{1}'.", 
 					TypeElement.FullName, Name);
-				hasFatalErrors = true;
+				hasLowerPriority = true;
 			}
 			// Every check calls UpdateError even when it passes. A null message appears to clear
 			// an error left by an earlier validation.
@@ -95,20 +95,20 @@ namespace FENLEVIA.Karvonite.Modeling
 			message = null;
 			// The checks run in order and stop at the first failure, so at most one of these
 			// errors is set at a time. Later checks rely on mappedProperty being non-null.
-			if (!hasFatalErrors && !Model.IsValidPropertyType(mappedProperty))
+			if (!hasLowerPriority && !Model.IsValidPropertyType(mappedProperty))
 			{
 				message = string.Format("The type of the property '{0}' is not a persistable type.", Name);
-				hasFatalErrors = true;
+				hasLowerPriority = true;
 			}
 			UpdateError(ModelElementError.PropertyTypeIsNotPersistable, message);
 
 			message = null;
-			if (!hasFatalErrors)
+			if (!hasLowerPriority)
 			{
 				if (!mappedProperty.CanRead || !mappedProperty.CanWrite)
 				{
 					message = string.Format("The property '{0}' must be read-write. Try to add use a field instead.", Name);
-					hasFatalErrors = true;
+					hasLowerPriority = true;
 				}
 			}
 			UpdateError(ModelElementError.PropertyMustBeReadWrite, message);
@@ -116,13 +116,13 @@ namespace FENLEVIA.Karvonite.Modeling
 			message = null;
 			// Only structures are checked here. A structure property may not refer to a type the
 			// model holds as a persistent class.
-			if (!hasFatalErrors && Parent is StructElement)
+			if (!hasLowerPriority && Parent is StructElement)
 			{
 				ClassElement element = Model.FindTypeElement(mappedProperty.PropertyType) as ClassElement;
 				if (element != null)
 				{
 					message = string.Format("'{0}': The type of a persistent property declared in a persistent structure cannot be a persistent class.", Name);
-					hasFatalErrors = true;
+					hasLowerPriority = true;
 				}
 			}
 			UpdateError(ModelElementError.PropertyTypeInStructReferencesPersistentClass, message);
@@ -130,7 +130,7 @@ namespace FENLEVIA.Karvonite.Modeling
 
 			message = null;
 			ClassElement classElement = Parent as ClassElement;
-			if (!hasFatalErrors && classElement != null)
+			if (!hasLowerPriority && classElement != null)
 			{
 				foreach (string baseTypeName in classElement.MappedType.BaseTypes)
 				{
@@ -150,7 +150,7 @@ namespace FENLEVIA.Karvonite.Modeling
 						message = string.Format(
 							"'{0}': a persistent property with the same name is already declared in the '{1}' class.", 
 							Name, baseElement.MappedType.FullDisplayName);
-						hasFatalErrors = true;
+						hasLowerPriority = true;
 						// Stops at the first base type that declares the same name, so only one
 						// clash is reported.
 						break;
@@ -160,18 +160,18 @@ namespace FENLEVIA.Karvonite.Modeling
 			UpdateError(ModelElementError.PropertyDeclaredInBaseType, message);
 			
 			message = null;
-			if (!hasFatalErrors)
+			if (!hasLowerPriority)
 			{
 				if (mappedProperty.PropertyType.IsCollection || mappedProperty.PropertyType.IsDictionary)
 				{
 					if (!mappedProperty.PropertyType.HasDefaultConstructor)
 					{
 						message = string.Format("'{0}': collection or dictionary has no default constructor.", Name);
-						hasFatalErrors = true;
+						hasLowerPriority = true;
 					}
 				}
 			}
-			// A missing default constructor is only a warning, yet it still sets hasFatalErrors,
+			// A missing default constructor is only a warning, yet it still sets hasLowerPriority,
 			// so any check added after it would be skipped.
 			UpdateError(ModelElementError.PropertyTypeHasNoDefaultConstructor, message, ErrorLevel.Warning);
 
