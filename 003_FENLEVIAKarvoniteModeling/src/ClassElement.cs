@@ -23,11 +23,11 @@ namespace FENLEVIA.Karvonite.Modeling
     protected override void OnRead(XmlNode node)
     {
       base.OnRead(node);
-      XmlAttribute changeTrackingMode = node.Attributes["ChangeTrackingMode"];
-      if (changeTrackingMode != null)
+      XmlAttribute attribute = node.Attributes["ChangeTrackingMode"];
+      if (attribute != null)
       {
         // Enum.Parse throws on a value that is not a ChangeTrackingMode member name.
-        this.changeTrackingMode = (ChangeTrackingMode)Enum.Parse(typeof(ChangeTrackingMode), changeTrackingMode.Value);
+        this.changeTrackingMode = (ChangeTrackingMode)Enum.Parse(typeof(ChangeTrackingMode), attribute.Value);
       }
       return;
     }
