@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Xml;
 
 using FENLEVIA.Karvonite.PersistenceBoundaries;
+using FENLEVIA.Karvonite.PredefinedTypes;
 
 namespace FENLEVIA.Karvonite
 {
@@ -408,7 +409,7 @@ namespace FENLEVIA.Karvonite
                     value = r.GetAttribute("V");
                     // Only string items carry the "N" flag, which separates a null string from an
                     // empty one.
-                    if (itemInfo.PersistableTypeKind == PersistableTypeKind.PredefinedType && itemInfo.PredefinedType.Id == -12)
+                    if (itemInfo.PersistableTypeKind == PersistableTypeKind.PredefinedType && itemInfo.PredefinedType.Id == PredefinedTypeInfo.StringId)
                     {
                         if (XmlConvert.ToBoolean(r.GetAttribute("N")))
                         {
@@ -508,7 +509,7 @@ namespace FENLEVIA.Karvonite
             string value = r.GetAttribute("V");
             bool isNull = false;
             // The null flag is read only for strings, and only when the member is still a string.
-            if (persistableTypeId == -12 && persistableTypeId == dataMember.PersistableTypeId)
+            if (persistableTypeId == PredefinedTypeInfo.StringId && persistableTypeId == dataMember.PersistableTypeId)
             {
                 isNull = XmlConvert.ToBoolean(r.GetAttribute("N"));
             }

@@ -6,7 +6,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 	internal sealed class BooleanPredefinedType : PredefinedType
 	{
 		internal BooleanPredefinedType()
-			: base(-1, "System.Boolean", "mscorlib")
+			: base(PredefinedTypeInfo.BooleanId, "System.Boolean", "mscorlib")
 		{
 			this.SetTypeSerializer(new Serializer());
 		}

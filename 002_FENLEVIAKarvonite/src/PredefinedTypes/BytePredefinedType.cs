@@ -7,7 +7,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 	internal sealed class BytePredefinedType : PredefinedType
 	{
 		internal BytePredefinedType()
-			: base(-2, "System.Byte", "mscorlib")
+			: base(PredefinedTypeInfo.ByteId, "System.Byte", "mscorlib")
 		{
 			this.SetTypeSerializer(new Serializer());
 		}

@@ -6,7 +6,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
     internal sealed class CharPredefinedType : PredefinedType
     {
         internal CharPredefinedType()
-            : base(-3, "System.Char", "mscorlib")
+            : base(PredefinedTypeInfo.CharId, "System.Char", "mscorlib")
         {
             this.SetTypeSerializer(new Serializer());
         }

@@ -18,7 +18,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 
 		#region Constructors
 		internal DateTimePredefinedType()
-			: base(-4, PersistentName, "mscorlib")
+			: base(PredefinedTypeInfo.DateTimeId, PersistentName, "mscorlib")
 		{
 			base.SetTypeSerializer(new Serializer());
 		}

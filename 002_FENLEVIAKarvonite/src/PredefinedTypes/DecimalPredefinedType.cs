@@ -17,7 +17,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 
 		#region Constructors
 		internal DecimalPredefinedType()
-			: base(-5, PersistentName, "mscorlib")
+			: base(PredefinedTypeInfo.DecimalId, PersistentName, "mscorlib")
 		{
 			base.SetTypeSerializer(new Serializer());
 		}

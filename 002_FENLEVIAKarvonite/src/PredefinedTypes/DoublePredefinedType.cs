@@ -9,7 +9,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
     internal sealed class DoublePredefinedType : PredefinedType
     {
         internal DoublePredefinedType()
-            : base(-6, "System.Double", "mscorlib")
+            : base(PredefinedTypeInfo.DoubleId, "System.Double", "mscorlib")
         {
             this.SetTypeSerializer(new Serializer());
         }

@@ -7,7 +7,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 	internal sealed class Int16PredefinedType : PredefinedType
 	{
 		internal Int16PredefinedType()
-			: base(-8, "System.Int16", "mscorlib")
+			: base(PredefinedTypeInfo.Int16Id, "System.Int16", "mscorlib")
 		{
 			this.SetTypeSerializer(new Serializer());
 		}

@@ -15,7 +15,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 
 		#region Constructors
 		internal Int32PredefinedType()
-			: base(-9, PersistentName, "mscorlib")
+			: base(PredefinedTypeInfo.Int32Id, PersistentName, "mscorlib")
 		{
 			base.SetTypeSerializer(new Serializer());
 		}

@@ -9,7 +9,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
     internal sealed class Int64PredefinedType : PredefinedType
     {
         internal Int64PredefinedType()
-            : base(-10, "System.Int64", "mscorlib")
+            : base(PredefinedTypeInfo.Int64Id, "System.Int64", "mscorlib")
         {
             this.SetTypeSerializer(new Serializer());
         }

@@ -9,7 +9,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
     internal sealed class SBytePredefinedType : PredefinedType
     {
         internal SBytePredefinedType()
-            : base(-14, "System.SByte", "mscorlib")
+            : base(PredefinedTypeInfo.SByteId, "System.SByte", "mscorlib")
         {
             this.SetTypeSerializer(new Serializer());
         }

@@ -7,7 +7,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
     internal sealed class StringPredefinedType : PredefinedType
     {
         internal StringPredefinedType()
-            : base(-12, "System.String", "mscorlib")
+            : base(PredefinedTypeInfo.StringId, "System.String", "mscorlib")
         {
             this.SetTypeSerializer(new Serializer());
         }

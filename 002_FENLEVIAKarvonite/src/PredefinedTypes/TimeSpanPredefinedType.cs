@@ -14,7 +14,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 
 		#region Constructors
 		internal TimeSpanPredefinedType()
-			: base(-13, PersistentName, "mscorlib")
+			: base(PredefinedTypeInfo.TimeSpanId, PersistentName, "mscorlib")
 		{
 			base.SetTypeSerializer(new Serializer());
 		}

@@ -7,7 +7,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 	internal sealed class UInt32PredefinedType : PredefinedType
 	{
 		internal UInt32PredefinedType()
-			: base(-16, "System.UInt32", "mscorlib")
+			: base(PredefinedTypeInfo.UInt32Id, "System.UInt32", "mscorlib")
 		{
 			this.SetTypeSerializer(new Serializer());
 		}

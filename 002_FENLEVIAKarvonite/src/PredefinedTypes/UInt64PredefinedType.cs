@@ -7,7 +7,7 @@ namespace FENLEVIA.Karvonite.PredefinedTypes
 	internal sealed class UInt64PredefinedType : PredefinedType
 	{
 		internal UInt64PredefinedType()
-			: base(-17, "System.UInt64", "mscorlib")
+			: base(PredefinedTypeInfo.UInt64Id, "System.UInt64", "mscorlib")
 		{
 			this.SetTypeSerializer(new Serializer());
 		}
