@@ -308,7 +308,7 @@ namespace FENLEVIA.Karvonite
         {
             // The attribute "CN" marks a stored null collection. The member is set to null even
             // when it held a list before.
-            bool isNull = XmlConvert.ToBoolean(r.GetAttribute("CN"));
+            bool isNull = XmlConvert.ToBoolean(r.GetAttribute(AttributeNames.CollectionIsNull));
             if (isNull)
             {
                 dataMember.SetValue(context.Instance, null);
@@ -349,7 +349,7 @@ namespace FENLEVIA.Karvonite
             int persistableTypeId;
             if (formerItemTypeId == -999)
             {
-                persistableTypeId = XmlConvert.ToInt32(r.GetAttribute("T"));
+                persistableTypeId = XmlConvert.ToInt32(r.GetAttribute(AttributeNames.PersistableTypeId));
             }
             else
             {
@@ -406,12 +406,12 @@ namespace FENLEVIA.Karvonite
                 string value;
                 while (r.NodeType != XmlNodeType.EndElement)
                 {
-                    value = r.GetAttribute("V");
+                    value = r.GetAttribute(AttributeNames.CollectionItemValue);
                     // Only string items carry the "N" flag, which separates a null string from an
                     // empty one.
                     if (itemInfo.PersistableTypeKind == PersistableTypeKind.PredefinedType && itemInfo.PredefinedType.Id == PredefinedTypeInfo.StringId)
                     {
-                        if (XmlConvert.ToBoolean(r.GetAttribute("N")))
+                        if (XmlConvert.ToBoolean(r.GetAttribute(AttributeNames.CollectionItemIsNull)))
                         {
                             value = null;
                         }
@@ -445,13 +445,13 @@ namespace FENLEVIA.Karvonite
         /// </summary>
         private static void ReadDataMember(XmlReader r, SerializationContext context)
         {
-            int id = XmlConvert.ToInt32(r.GetAttribute("Id"));
-            PersistableTypeKind persistableTypeKind = (PersistableTypeKind)Enum.Parse(typeof(PersistableTypeKind), r.GetAttribute("P"), true);
+            int id = XmlConvert.ToInt32(r.GetAttribute(AttributeNames.Id));
+            PersistableTypeKind persistableTypeKind = (PersistableTypeKind)Enum.Parse(typeof(PersistableTypeKind), r.GetAttribute(AttributeNames.PersistableTypeKind), true);
             // -999 marks that no item type id was stored on the data member.
             int formerItemTypeId = -999;
             if (persistableTypeKind == PersistableTypeKind.Collection)
             {
-                string value = r.GetAttribute("T");
+                string value = r.GetAttribute(AttributeNames.PersistableTypeId);
                 if (value != null)
                 {
                     formerItemTypeId = XmlConvert.ToInt32(value);
@@ -460,7 +460,7 @@ namespace FENLEVIA.Karvonite
             PersistentDataMember dataMember = context.PersistentType.GetMember(id);
             if (dataMember == null)
             {
-                r.ReadToNextSibling("D");
+                r.ReadToNextSibling(AttributeNames.DataMemberNode);
                 return;
             }
             int persistableTypeId;
@@ -469,7 +469,7 @@ namespace FENLEVIA.Karvonite
                 case PersistableTypeKind.Collection:
                     if (dataMember.PersistableTypeKind != PersistableTypeKind.Collection)
                     {
-                        r.ReadToNextSibling("D");
+                        r.ReadToNextSibling(AttributeNames.DataMemberNode);
                         return;
                     }
                     r.Read();
@@ -479,7 +479,7 @@ namespace FENLEVIA.Karvonite
                 case PersistableTypeKind.Dictionary:
                     if (dataMember.PersistableTypeKind != PersistableTypeKind.Dictionary)
                     {
-                        r.ReadToNextSibling("D");
+                        r.ReadToNextSibling(AttributeNames.DataMemberNode);
                         return;
                     }
                     r.Read();
@@ -493,7 +493,7 @@ namespace FENLEVIA.Karvonite
                         r.Skip();
                         return;
                     }
-                    persistableTypeId = XmlConvert.ToInt32(r.GetAttribute("T"));
+                    persistableTypeId = XmlConvert.ToInt32(r.GetAttribute(AttributeNames.PersistableTypeId));
                     ReadDataMemberValue(r, context, persistableTypeKind, persistableTypeId, dataMember);
                     r.Read();
                     break;
@@ -506,12 +506,12 @@ namespace FENLEVIA.Karvonite
         /// </summary>
         private static void ReadDataMemberValue(XmlReader r, SerializationContext context, PersistableTypeKind persistableTypeKind, int persistableTypeId, PersistentDataMember dataMember)
         {
-            string value = r.GetAttribute("V");
+            string value = r.GetAttribute(AttributeNames.DataMemberValue);
             bool isNull = false;
             // The null flag is read only for strings, and only when the member is still a string.
             if (persistableTypeId == PredefinedTypeInfo.StringId && persistableTypeId == dataMember.PersistableTypeId)
             {
-                isNull = XmlConvert.ToBoolean(r.GetAttribute("N"));
+                isNull = XmlConvert.ToBoolean(r.GetAttribute(AttributeNames.DataMemberIsNull));
             }
             switch (dataMember.PersistableTypeKind)
             {
@@ -560,15 +560,15 @@ namespace FENLEVIA.Karvonite
         /// </summary>
         private static void ReadDictionary(XmlReader r, SerializationContext context, PersistentDataMember dataMember)
         {
-            bool isNull = XmlConvert.ToBoolean(r.GetAttribute("DN"));
+            bool isNull = XmlConvert.ToBoolean(r.GetAttribute(AttributeNames.DictionaryIsNull));
             if (isNull)
             {
                 dataMember.SetValue(context.Instance, null);
                 r.Read();
                 return;
             }
-            int keyTypeId = XmlConvert.ToInt32(r.GetAttribute("T1"));
-            int valueTypeId = XmlConvert.ToInt32(r.GetAttribute("T2"));
+            int keyTypeId = XmlConvert.ToInt32(r.GetAttribute(AttributeNames.DictionaryKeyPersistableTypeId));
+            int valueTypeId = XmlConvert.ToInt32(r.GetAttribute(AttributeNames.DictionaryValuePersistableTypeId));
             // Both the key and value type ids must be in the same category as declared, or the
             // dictionary is skipped.
             bool canPopulate = CanPopulateCollection(keyTypeId, dataMember.CollectionItemInfo[0].PersistableTypeId) && CanPopulateCollection(valueTypeId, dataMember.CollectionItemInfo[1].PersistableTypeId);
@@ -640,11 +640,11 @@ namespace FENLEVIA.Karvonite
         /// </summary>
         private static void ReadObject(XmlReader r, SerializationContext context)
         {
-            int persistentTypeId = XmlConvert.ToInt32(r.GetAttribute("P"));
+            int persistentTypeId = XmlConvert.ToInt32(r.GetAttribute(AttributeNames.PersistentTypeId));
             if (persistentTypeId == context.PersistentType.Id)
             {
                 r.Read();
-                while (r.Name == "D")
+                while (r.Name == AttributeNames.DataMemberNode)
                 {
                     ReadDataMember(r, context);
                 }

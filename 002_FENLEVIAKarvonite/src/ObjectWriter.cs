@@ -115,10 +115,10 @@ namespace FENLEVIA.Karvonite
 
 		static void WriteCollection(XmlWriter w, SerializationContext context, IEnumerable collection, CollectionItemInfo itemInfo)
 		{
-			w.WriteStartElement("CL");
+			w.WriteStartElement(AttributeNames.Collection);
 			// CN is always written, so a null collection can be told apart from an empty one.
-			w.WriteAttributeString("CN", XmlConvert.ToString(collection == null));
-			w.WriteAttributeString("T", itemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
+			w.WriteAttributeString(AttributeNames.CollectionIsNull, XmlConvert.ToString(collection == null));
+			w.WriteAttributeString(AttributeNames.PersistableTypeId, itemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
 			
 			if (collection != null)
 				WriteCollectionItems(w, context, collection, itemInfo);
@@ -128,10 +128,10 @@ namespace FENLEVIA.Karvonite
 
 		static void WriteCollectionItem(XmlWriter w, string value)
 		{
-			w.WriteStartElement("I");
-			w.WriteAttributeString("V", value);
+			w.WriteStartElement(AttributeNames.CollectionItem);
+			w.WriteAttributeString(AttributeNames.CollectionItemValue, value);
 			// N marks a null value, since V is written even when it is null.
-			w.WriteAttributeString("N", XmlConvert.ToString(value == null));
+			w.WriteAttributeString(AttributeNames.CollectionItemIsNull, XmlConvert.ToString(value == null));
 			w.WriteEndElement();
 		}
 
@@ -141,19 +141,19 @@ namespace FENLEVIA.Karvonite
 		static void WriteDataMember(XmlWriter w, PersistentDataMember dataMember, SerializationContext context)
 		{
 			// Write the start element of the serialzied data member.
-			w.WriteStartElement("D");
+			w.WriteStartElement(AttributeNames.DataMemberNode);
 
 			// Inlcude the decalration identity.
-			w.WriteAttributeString("Id", dataMember.Id.ToString(CultureInfo.InvariantCulture));
+			w.WriteAttributeString(AttributeNames.Id, dataMember.Id.ToString(CultureInfo.InvariantCulture));
 			// Include the persistable kind of the data member.
-			w.WriteAttributeString("P", ((int)dataMember.PersistableTypeKind).ToString(CultureInfo.InvariantCulture));
+			w.WriteAttributeString(AttributeNames.PersistableTypeKind, ((int)dataMember.PersistableTypeKind).ToString(CultureInfo.InvariantCulture));
 
 			// If the member of this kind requires the persistent type,
 			// include the persistable type's identity of the data member.
 			if (dataMember.PersistableTypeKind != PersistableTypeKind.Collection &&
 				dataMember.PersistableTypeKind != PersistableTypeKind.Dictionary)
 			{
-				w.WriteAttributeString("T", dataMember.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
+				w.WriteAttributeString(AttributeNames.PersistableTypeId, dataMember.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
 			}
 
 			// Get the value of the member and write it to the output buffer.
@@ -203,20 +203,20 @@ namespace FENLEVIA.Karvonite
 
 		static void WriteDataMemberValue(XmlWriter w, string value)
 		{
-			w.WriteAttributeString("V", value);
-			w.WriteAttributeString("N", XmlConvert.ToString(value == null));
+			w.WriteAttributeString(AttributeNames.DataMemberValue, value);
+			w.WriteAttributeString(AttributeNames.DataMemberIsNull, XmlConvert.ToString(value == null));
 		}
 
 		static void WriteDictionary(XmlWriter w, SerializationContext context, IDictionary dictionary, CollectionItemInfo keyItemInfo, CollectionItemInfo valueItemInfo)
 		{
-			w.WriteStartElement("DY");
+			w.WriteStartElement(AttributeNames.Dictionary);
 			// T1 and T2 are written only for a dictionary that is not null.
-			w.WriteAttributeString("DN", XmlConvert.ToString(dictionary == null));
+			w.WriteAttributeString(AttributeNames.DictionaryIsNull, XmlConvert.ToString(dictionary == null));
 			
 			if (dictionary != null)
 			{
-				w.WriteAttributeString("T1", keyItemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
-				w.WriteAttributeString("T2", valueItemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
+				w.WriteAttributeString(AttributeNames.DictionaryKeyPersistableTypeId, keyItemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
+				w.WriteAttributeString(AttributeNames.DictionaryValuePersistableTypeId, valueItemInfo.PersistableTypeId.ToString(CultureInfo.InvariantCulture));
 
 				// An entry whose key or value is an object that is not written is left out whole, so
 				// the key and value lists stay paired by position.
@@ -232,11 +232,11 @@ namespace FENLEVIA.Karvonite
 					}
 				}
 
-				w.WriteStartElement("CL");
+				w.WriteStartElement(AttributeNames.Collection);
 				WriteCollectionItems(w, context, keys, keyItemInfo);
 				w.WriteEndElement();
 
-				w.WriteStartElement("CL");
+				w.WriteStartElement(AttributeNames.Collection);
 				WriteCollectionItems(w, context, values, valueItemInfo);
 				w.WriteEndElement();
 			}
@@ -246,10 +246,10 @@ namespace FENLEVIA.Karvonite
 
 		static void WriteObject(XmlWriter w, SerializationContext context)
 		{
-			w.WriteStartElement("O");
+			w.WriteStartElement(AttributeNames.ObjectNode);
 			{
-				w.WriteAttributeString("Id", XmlConvert.ToString(context.ObjectIdentity));
-				w.WriteAttributeString("P", XmlConvert.ToString(context.PersistentType.Id));
+				w.WriteAttributeString(AttributeNames.Id, XmlConvert.ToString(context.ObjectIdentity));
+				w.WriteAttributeString(AttributeNames.PersistentTypeId, XmlConvert.ToString(context.PersistentType.Id));
 
 				// Members are written in AllMembers order.
 				for (int index = 0; index < context.PersistentType.AllMembers.Count; index++)
