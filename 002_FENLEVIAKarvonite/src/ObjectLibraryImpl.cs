@@ -390,10 +390,10 @@ namespace FENLEVIA.Karvonite
 		private static void WriteIndexEntry(XmlWriter w, string header, long length, long position, long capacity)
 		{
 			w.WriteStartElement("e");
-			w.WriteAttributeString("h", header);
-			w.WriteAttributeString("l", XmlConvert.ToString(length));
-			w.WriteAttributeString("p", XmlConvert.ToString(position));
-			w.WriteAttributeString("c", XmlConvert.ToString(capacity));
+			w.WriteAttributeString(HeaderAttribute, header);
+			w.WriteAttributeString(LengthAttribute, XmlConvert.ToString(length));
+			w.WriteAttributeString(PositionAttribute, XmlConvert.ToString(position));
+			w.WriteAttributeString(CapacityAttribute, XmlConvert.ToString(capacity));
 			w.WriteEndElement();
 		}
 		#region ObjectLibrary implementation
