@@ -226,8 +226,8 @@ namespace FENLEVIA.Karvonite
 		/// </summary>
 		private void RollbackTransaction(Guid limboTransactionGuid)
 		{
-			MemoryStream indexStream = null;
 			MemoryStream headerStream = null;
+			MemoryStream indexStream = null;
 
 			// Read transaction file
 			FileStream transStream = new FileStream(this.TransactionFileName, FileMode.Open, FileAccess.Read, FileShare.Write, FileStreamBufferSize);
@@ -252,17 +252,14 @@ namespace FENLEVIA.Karvonite
 						rollbackStream.SetLength(libraryIndexPosition);
 
 						reader.Read();
-						// The variable names are crossed: indexStream holds the header bytes and
-						// headerStream holds the index bytes, as the comments after the copies
-						// show.
-						indexStream = new MemoryStream(ObjectLibraryHeader.Capacity);
+						headerStream = new MemoryStream(ObjectLibraryHeader.Capacity);
 
 						byte[] headerContent = Convert.FromBase64String(reader.GetAttribute("Content"));
-						indexStream.Write(headerContent, 0, headerContent.Length);// Read header
-						indexStream.Position = 0;
+						headerStream.Write(headerContent, 0, headerContent.Length);// Read header
+						headerStream.Position = 0;
 
 						reader.Read();
-						headerStream = new MemoryStream(Convert.FromBase64String(reader.GetAttribute("Content"))); // Read index
+						indexStream = new MemoryStream(Convert.FromBase64String(reader.GetAttribute("Content"))); // Read index
 
 						// Two reads move past the LibraryIndex element and onto the first Chunk,
 						// if any.
@@ -285,20 +282,20 @@ namespace FENLEVIA.Karvonite
 
 						// Copy index
 						rollbackStream.Position = libraryIndexPosition;
-						StreamManager.CopyStream(headerStream, rollbackStream);
+						StreamManager.CopyStream(indexStream, rollbackStream);
 
 						// Copy header
 						rollbackStream.Position = 0;
-						StreamManager.CopyStream(indexStream, rollbackStream);
+						StreamManager.CopyStream(headerStream, rollbackStream);
 						rollbackStream.Flush();
 					}
 					finally
 					{
-						if (indexStream != null)
-							indexStream.Close();
-
 						if (headerStream != null)
 							headerStream.Close();
+
+						if (indexStream != null)
+							indexStream.Close();
 					}
 				}
 			}
