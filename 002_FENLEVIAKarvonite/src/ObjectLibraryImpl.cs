@@ -156,7 +156,7 @@ namespace FENLEVIA.Karvonite
 		/// </summary>
 		private static long GetOptimalCapacity(long length)
 		{
-			return Convert.ToInt64((Decimal.Truncate(length / 128) + 1) * 128);
+			return (length / 128 + 1) * 128;
 		}
 		private static FileStream Open(ObjectLibraryConnectionSettings connectionSettings)
 		{
