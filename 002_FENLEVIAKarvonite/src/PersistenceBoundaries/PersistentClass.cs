@@ -207,18 +207,18 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			// staying fixed.
 			this.allMembers = new Dictionary<int, PersistentDataMember>();
 
-			List<PersistentDataMember> memberMembers = new List<PersistentDataMember>();
+			List<PersistentDataMember> members = new List<PersistentDataMember>();
 			foreach (PersistentField persistentField in this.fields)
 			{
-				this.allMembers.Add(persistentField.Id, (PersistentDataMember)persistentField);
-				memberMembers.Add((PersistentDataMember)persistentField);
+				this.allMembers.Add(persistentField.Id, persistentField);
+				members.Add(persistentField);
 			}
 			foreach (PersistentProperty persistentProperty in this.properties)
 			{
-				this.allMembers.Add(persistentProperty.Id, (PersistentDataMember)persistentProperty);
-				memberMembers.Add((PersistentDataMember)persistentProperty);
+				this.allMembers.Add(persistentProperty.Id, persistentProperty);
+				members.Add(persistentProperty);
 			}
-			this.allMembersCollection = new ReadOnlyCollection<PersistentDataMember>(memberMembers);
+			this.allMembersCollection = new ReadOnlyCollection<PersistentDataMember>(members);
 
 			foreach (PersistentDataMember member in this.allMembers.Values)
 			{

@@ -25,13 +25,13 @@ namespace FENLEVIA.Karvonite.PersistenceBoundaries
 			foreach (PersistentField persistentField in this.DeclaredFields)
 			{
 				// A duplicate member id throws here, at model load time.
-				this.allMembers.Add(persistentField.Id, (PersistentDataMember)persistentField);
-				members.Add((PersistentDataMember)persistentField);
+				this.allMembers.Add(persistentField.Id, persistentField);
+				members.Add(persistentField);
 			}
 			foreach (PersistentProperty persistentProperty in this.DeclaredProperties)
 			{
-				this.allMembers.Add(persistentProperty.Id, (PersistentDataMember)persistentProperty);
-				members.Add((PersistentDataMember)persistentProperty);
+				this.allMembers.Add(persistentProperty.Id, persistentProperty);
+				members.Add(persistentProperty);
 			}
 			this.allMembersCollection = new ReadOnlyCollection<PersistentDataMember>(members);
 		}
