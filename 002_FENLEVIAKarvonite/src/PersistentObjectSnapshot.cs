@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using FENLEVIA.Karvonite.PersistenceBoundaries;
 
 namespace FENLEVIA.Karvonite
 {
@@ -56,11 +57,11 @@ namespace FENLEVIA.Karvonite
 		}
 
 		private DataMemberValue[] dataMemberValues;
-		private readonly FENLEVIA.Karvonite.PersistenceBoundaries.PersistentClass persistentClass;
+		private readonly PersistentClass persistentClass;
 		private readonly object persistentObject;
 		private readonly SlotProcessor slotProcessor;
 
-		internal PersistentObjectSnapshot(SlotProcessor slotProcessor, FENLEVIA.Karvonite.PersistenceBoundaries.PersistentClass persistentClass, object persistentObject)
+		internal PersistentObjectSnapshot(SlotProcessor slotProcessor, PersistentClass persistentClass, object persistentObject)
 		{
 			this.slotProcessor = slotProcessor;
 			this.persistentClass = persistentClass;
@@ -95,15 +96,15 @@ namespace FENLEVIA.Karvonite
 			{
 				for (int index = 0; index < this.persistentClass.AllMembers.Count; index++)
 				{
-					FENLEVIA.Karvonite.PersistenceBoundaries.PersistentDataMember dataMember = this.persistentClass.AllMembers[index];
+					PersistentDataMember dataMember = this.persistentClass.AllMembers[index];
 					dataMemberName = dataMember.Name;
 					object dataMemberValue = dataMember.GetValue(this.persistentObject);
 					switch (dataMember.PersistableTypeKind)
 					{
-						case FENLEVIA.Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection:
+						case PersistableTypeKind.Collection:
 							this.dataMemberValues[index] = new DataMemberValue(dataMemberValue as IList);
 							break;
-						case FENLEVIA.Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary:
+						case PersistableTypeKind.Dictionary:
 							this.dataMemberValues[index] = new DataMemberValue(dataMemberValue as IDictionary);
 							break;
 						default:
@@ -137,12 +138,12 @@ namespace FENLEVIA.Karvonite
 		{
 			for (int index = 0; index < this.persistentClass.AllMembers.Count; index++)
 			{
-				FENLEVIA.Karvonite.PersistenceBoundaries.PersistentDataMember dataMember = this.persistentClass.AllMembers[index];
+				PersistentDataMember dataMember = this.persistentClass.AllMembers[index];
 				object dataMemberValue = dataMember.GetValue(this.persistentObject);
 				DataMemberValue sourceDataMemberValue = this.dataMemberValues[index];
 				switch (dataMember.PersistableTypeKind)
 				{
-					case FENLEVIA.Karvonite.PersistenceBoundaries.PersistableTypeKind.Collection:
+					case PersistableTypeKind.Collection:
 						IList collection = dataMember.GetValue(this.persistentObject) as IList;
 						if (collection != null || sourceDataMemberValue.Collection != null)
 						{
@@ -166,7 +167,7 @@ namespace FENLEVIA.Karvonite
 							}
 						}
 						break;
-					case FENLEVIA.Karvonite.PersistenceBoundaries.PersistableTypeKind.Dictionary:
+					case PersistableTypeKind.Dictionary:
 						IDictionary dictionary = dataMember.GetValue(this.persistentObject) as IDictionary;
 						if (dictionary != null || sourceDataMemberValue.Dictionary != null)
 						{
@@ -196,7 +197,7 @@ namespace FENLEVIA.Karvonite
 						{
 							// A class reference to an object with no slot in the processor is
 							// treated as changed, so it gets saved.
-							if (dataMember.PersistableTypeKind == FENLEVIA.Karvonite.PersistenceBoundaries.PersistableTypeKind.Class
+							if (dataMember.PersistableTypeKind == PersistableTypeKind.Class
 								&& dataMemberValue != null && this.slotProcessor.GetSlot(dataMemberValue) == null)
 							{
 								return PersistentObjectSnapshotState.DoesNotMatchPersistentObject;
