@@ -273,9 +273,9 @@ namespace FENLEVIA.Karvonite
 			get { return this.position; }
 		}
 
-		internal void SetKind(ObjectTrackingMode kind)
+		internal void SetTrackingMode(ObjectTrackingMode trackingMode)
 		{
-			this.trackingMode = kind;
+			this.trackingMode = trackingMode;
 		}
 
 		internal SlotProcessor SlotProcessor

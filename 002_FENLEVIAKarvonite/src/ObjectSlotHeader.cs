@@ -40,9 +40,9 @@ namespace FENLEVIA.Karvonite
 			int objectIdentity = Int32.Parse(tokens[0], CultureInfo.InvariantCulture);
 			int classId = Int32.Parse(tokens[1], CultureInfo.InvariantCulture);
 			// The mode is written as a number; Enum.Parse accepts that form as well as a name.
-			ObjectTrackingMode kind = (ObjectTrackingMode)Enum.Parse(typeof(ObjectTrackingMode), tokens[2], true);
+			ObjectTrackingMode trackingMode = (ObjectTrackingMode)Enum.Parse(typeof(ObjectTrackingMode), tokens[2], true);
 			int version = Int32.Parse(tokens[3], CultureInfo.InvariantCulture);
-			return new ObjectSlotHeader(objectIdentity, classId, kind, version);
+			return new ObjectSlotHeader(objectIdentity, classId, trackingMode, version);
 		}
 
 		public override string ToString()

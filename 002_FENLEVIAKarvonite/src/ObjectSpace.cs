@@ -97,7 +97,7 @@ namespace FENLEVIA.Karvonite
 			this.persistenceModel.CheckPersistentClass(instance.GetType(), out classId);
 
 			this.AddGraph(instance);
-			this.slotProcessor.GetSlot(instance).SetKind(ObjectTrackingMode.Direct);
+			this.slotProcessor.GetSlot(instance).SetTrackingMode(ObjectTrackingMode.Direct);
 		}
 
 		/// <summary>
