@@ -263,7 +263,7 @@ namespace FENLEVIA.Karvonite
 
 		internal static void Write(Stream output, ObjectSlot slot)
 		{
-			//1. Write Declaration of Encoding and Version; create writer
+			// Write Declaration of Encoding and Version; create writer
 
 			using (XmlWriter w = XmlManager.CreateWriter(output, false))
 			{
