@@ -79,7 +79,7 @@ namespace FENLEVIA.Karvonite
         /// </summary>
         private static void DeserializePersistentObject(SerializationContext context, string value, PersistentDataMember targetDataMember)
         {
-            int requestedIdentity = int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+            int requestedIdentity = int.Parse(value, CultureInfo.InvariantCulture);
             object data = GetPersistentObject(context, requestedIdentity, targetDataMember.PersistableType);
             targetDataMember.SetValue(context.Instance, data);
         }
@@ -93,7 +93,7 @@ namespace FENLEVIA.Karvonite
         {
             for (int i = 0; i < values.Count; i++)
             {
-                int requestedIdentity = int.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture);
+                int requestedIdentity = int.Parse(values[i], CultureInfo.InvariantCulture);
                 if (requestedIdentity == 0)
                 {
                     if (isArray)
