@@ -612,11 +612,11 @@ namespace ModelDesigner.Documents
             // in finally so a failure there does not leave it stuck.
             IDE.MainForm.BeginWait();
 
-            BacthAddForm form;
+            BatchAddForm form;
 
             try
             {
-                form = new BacthAddForm();
+                form = new BatchAddForm();
                 form.TypeElement = SelectedElement as TypeElement;
             }
             finally

@@ -10,13 +10,13 @@ namespace ModelDesigner.Presentation
 	/// Batch Add: lists the type's fields and properties that the model does not hold yet, and
 	/// adds the checked ones.
 	/// </summary>
-	public class BacthAddForm : DialogForm<BacthAddForm>
+	public class BatchAddForm : DialogForm<BatchAddForm>
 	{
 		private TypeElement typeElement;
 		private Label lblType;
 		private ListView lvMembers = new ListView();
 
-		public BacthAddForm()
+		public BatchAddForm()
 		{
 			Text = "Batch Add Persistent Data Members";
 			ClientSize = new Size(400, 320);
