@@ -930,21 +930,21 @@ namespace ModelDesigner.Documents
         /// </summary>
         private void ElementAddedHandlingMethod(object sender, ModelElementEventArgs e)
         {
-            TreeNode element = null;
+            TreeNode node = null;
             tvModelView.BeginUpdate();
             try
             {
-                element = PopulateElement(e.Element);
+                node = PopulateElement(e.Element);
 
                 if (e.Element.Parent == null)
                 {
-                    tvModelView.Nodes[0].Nodes.Add(element);
+                    tvModelView.Nodes[0].Nodes.Add(node);
                 }
 
                 if (e.Element is AssemblyElement)
                 {
-                    tvModelView.SelectedNode = element;
-                    element.EnsureVisible();
+                    tvModelView.SelectedNode = node;
+                    node.EnsureVisible();
                 }
             }
             finally
@@ -1096,30 +1096,30 @@ namespace ModelDesigner.Documents
         /// Lists declared fields, sorted by name, that have no element with the same name in the
         /// type yet. Lookup is by name, so a property with the same name also hides the field.
         /// </summary>
-        internal static IEnumerable<IMappedField> GetRemainingFields(TypeElement c)
+        internal static IEnumerable<IMappedField> GetRemainingFields(TypeElement typeElement)
         {
-            IEnumerable<IMappedField> query = from IMappedField mappedField in (IEnumerable)c.MappedType.DeclaredFields
+            IEnumerable<IMappedField> query = from IMappedField mappedField in (IEnumerable)typeElement.MappedType.DeclaredFields
                                               orderby mappedField.Name
                                               select mappedField;
 
             foreach (IMappedField mappedField in query)
             {
-                if (c.Elements.Find(mappedField.Name) == null)
+                if (typeElement.Elements.Find(mappedField.Name) == null)
                 {
                     yield return mappedField;
                 }
             }
         }
 
-        internal static IEnumerable<IMappedProperty> GetRemainingProperties(TypeElement c)
+        internal static IEnumerable<IMappedProperty> GetRemainingProperties(TypeElement typeElement)
         {
-            IEnumerable<IMappedProperty> query = from IMappedProperty mappedProperty in (IEnumerable)c.MappedType.DeclaredProperties
+            IEnumerable<IMappedProperty> query = from IMappedProperty mappedProperty in (IEnumerable)typeElement.MappedType.DeclaredProperties
                                                  orderby mappedProperty.Name
                                                  select mappedProperty;
 
             foreach (IMappedProperty mappedProperty in query)
             {
-                if (c.Elements.Find(mappedProperty.Name) == null)
+                if (typeElement.Elements.Find(mappedProperty.Name) == null)
                 {
                     yield return mappedProperty;
                 }
@@ -1437,17 +1437,17 @@ namespace ModelDesigner.Documents
         {
             tsmiAddNamespace.DropDownItems.Clear();
 
-            AssemblyElement assemblSelement = SelectedElement as AssemblyElement;
-            if (assemblSelement != null && assemblSelement.MappedAssembly != null)
+            AssemblyElement assemblyElement = SelectedElement as AssemblyElement;
+            if (assemblyElement != null && assemblyElement.MappedAssembly != null)
             {
                 List<ToolStripMenuItem> menuItems = new List<ToolStripMenuItem>();
-                foreach (string name in assemblSelement.MappedAssembly.Namespaces)
+                foreach (string name in assemblyElement.MappedAssembly.Namespaces)
                 {
-                    if (assemblSelement.Elements.Find(name) == null)
+                    if (assemblyElement.Elements.Find(name) == null)
                     {
                         ToolStripMenuItem menuItem = new ToolStripMenuItem(name, Properties.Resources.Namespace_, delegate(object sender, EventArgs e)
                             {
-                                NamespaceElement element = IDE.Model.AddNewNamespace(assemblSelement, (sender as ToolStripMenuItem).Text);
+                                NamespaceElement element = IDE.Model.AddNewNamespace(assemblyElement, (sender as ToolStripMenuItem).Text);
                                 Select(element);
                             });
                         menuItems.Add(menuItem);
@@ -1577,8 +1577,8 @@ namespace ModelDesigner.Documents
                     if (node.Nodes.Count == 0 || node.Nodes[0].ImageIndex != (int)ImageIndex.References)
                     {
                         // Insert references node
-                        TreeNode mblyNode = CreateNode("References", (int)ImageIndex.References, null);
-                        node.Nodes.Insert(0, mblyNode);
+                        TreeNode referencesNode = CreateNode("References", (int)ImageIndex.References, null);
+                        node.Nodes.Insert(0, referencesNode);
                     }
 
                     // References are rebuilt on every appearance refresh, so this runs for each
@@ -1591,13 +1591,12 @@ namespace ModelDesigner.Documents
                         if (reference.AssemblyName.Name != "System.Configuration")
                         {
                             // Insert reference subnode
-                            ImageIndex imageIndex = ImageIndex.ReferencedAssembly;
-                            TreeNode mblyNode = CreateNode(reference.AssemblyName.Name, (int)imageIndex, reference);
+                            TreeNode referenceNode = CreateNode(reference.AssemblyName.Name, (int)ImageIndex.ReferencedAssembly, reference);
                             if (!reference.Resolved)
                             {
-                                SetNodeImage(mblyNode, ImageIndex.UnavailableReferenceAssembly);
+                                SetNodeImage(referenceNode, ImageIndex.UnavailableReferenceAssembly);
                             }
-                            node.Nodes[0].Nodes.Add(mblyNode);
+                            node.Nodes[0].Nodes.Add(referenceNode);
                         }
                     }
                 }
