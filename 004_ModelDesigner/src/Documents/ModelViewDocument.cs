@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
@@ -1098,7 +1097,7 @@ namespace ModelDesigner.Documents
         /// </summary>
         internal static IEnumerable<IMappedField> GetRemainingFields(TypeElement typeElement)
         {
-            IEnumerable<IMappedField> query = from IMappedField mappedField in (IEnumerable)typeElement.MappedType.DeclaredFields
+            IEnumerable<IMappedField> query = from mappedField in typeElement.MappedType.DeclaredFields
                                               orderby mappedField.Name
                                               select mappedField;
 
@@ -1113,7 +1112,7 @@ namespace ModelDesigner.Documents
 
         internal static IEnumerable<IMappedProperty> GetRemainingProperties(TypeElement typeElement)
         {
-            IEnumerable<IMappedProperty> query = from IMappedProperty mappedProperty in (IEnumerable)typeElement.MappedType.DeclaredProperties
+            IEnumerable<IMappedProperty> query = from mappedProperty in typeElement.MappedType.DeclaredProperties
                                                  orderby mappedProperty.Name
                                                  select mappedProperty;
 
