@@ -58,7 +58,7 @@ namespace ModelDesigner
 				if (dockingManager.ActiveTabbedDocument != null) {
 					// Tag holds the IDEDocument set in OpenDocument; a tab whose Tag is something
 					// else yields null.
-					return (dockingManager.ActiveTabbedDocument as Control).Tag as IDEDocument;
+					return dockingManager.ActiveTabbedDocument.Tag as IDEDocument;
 				} else {
 					return null;
 				}
@@ -109,7 +109,7 @@ namespace ModelDesigner
 		internal IEnumerable<IDEDocument> Documents {
 			get {
 				foreach (TabbedDocument tab in TabbedDocuments) {
-					yield return (tab as Control).Tag as IDEDocument;
+					yield return tab.Tag as IDEDocument;
 				}
 			}
 		}
@@ -118,7 +118,7 @@ namespace ModelDesigner
 			TabbedDocument tabbedDocument = FindTabbedDocument (guid);
 			
 			if (tabbedDocument != null) {
-				return (tabbedDocument as Control).Tag as IDEDocument;
+				return tabbedDocument.Tag as IDEDocument;
 			} else {
 				return null;
 			}
@@ -133,7 +133,7 @@ namespace ModelDesigner
 		internal TabbedDocument FindTabbedDocument (IDEDocument document)
 		{
 			foreach (TabbedDocument tabbedDocument in TabbedDocuments) {
-				if ((tabbedDocument as Control).Tag == document) {
+				if (tabbedDocument.Tag == document) {
 					return tabbedDocument;
 				}
 			}

@@ -144,7 +144,7 @@ namespace ModelDesigner
 				// Each dockable window hosts exactly one control, so Controls[0] is the hosted
 				// tool that takes focus.
 				target.Open();
-				(target as Control).Controls[0].Focus();
+				target.Controls[0].Focus();
 			}
 		}
 
@@ -660,9 +660,9 @@ namespace ModelDesigner
 			if (e.DockControl == null)
 				IDE.EditCommands = null;
 			else if (e.DockControl is TabbedDocument)
-				IDE.EditCommands = (e.DockControl as Control).Tag as IDEDocument;
+				IDE.EditCommands = e.DockControl.Tag as IDEDocument;
 			else
-				IDE.EditCommands = (e.DockControl as Control).Controls[0] as IEditCommands;
+				IDE.EditCommands = e.DockControl.Controls[0] as IEditCommands;
 		}
 		
 		private void formIDE_Load(object sender, EventArgs e)
