@@ -164,7 +164,6 @@ namespace ModelDesigner
 				// modified when it was opened.
 				tabbedDocument = new TabbedDocument (dockingManager, document, GetDocumentDisplayName (document));
 				tabbedDocument.AllowClose = document.AllowClose;
-				tabbedDocument.MaximumTabWidth = 100;
 				tabbedDocument.BackColor = document.BackColor;
 				tabbedDocument.BorderStyle = TD.SandDock.Rendering.BorderStyle.None;
 				tabbedDocument.CloseAction = document.CloseAction;

@@ -219,7 +219,6 @@ namespace ModelDesigner.Tools
             // Captures the new row's position before Add. Tag, Visible and the dictionary entry
             // are all set through this index, so nothing may be inserted in between.
             int index = dataGridView1.Rows.Count;
-            IDE.Model.FindElement(error.ElementId);
 
             dataGridView1.Rows.Add(
                 new object[]
