@@ -12,7 +12,6 @@ using ModelDesigner.Documents;
 using ModelDesigner.Presentation;
 using ModelDesigner.Rendering;
 using ModelDesigner.Tools;
-using ModelDesigner;
 using TD.SandDock;
 using MP.UndoSystem;
 using IDE = ModelDesigner.Properties.IDEConfiguration;
@@ -328,7 +327,7 @@ namespace ModelDesigner
 
 			// Hidding toolstrip separators
 			foreach (var item in menuStrip1.Items)
-				(item as ToolStripMenuItem).DropDownOpening += DropDownOpeningHandlingMethod; ;
+				(item as ToolStripMenuItem).DropDownOpening += DropDownOpeningHandlingMethod;
 
 			// This must exist before the constructor opens IDE.ModelView through the document
 			// manager.
@@ -359,7 +358,7 @@ namespace ModelDesigner
 				// active, so a missing attribute or element here throws.
 				Guid active = XmlConvert.ToGuid(docsNode.Attributes["ActiveDocument"].Value);
 
-				foreach (XmlNode node in docNode["Documents"])
+				foreach (XmlNode node in docsNode)
 				{
 					Guid guid = XmlConvert.ToGuid(node.Attributes["Guid"].Value);
 					String type = node.Attributes["Type"].Value;
