@@ -11,7 +11,7 @@ namespace ModelDesigner.Tools
 	{
 		private const int WM_TIMER = 0x0113;
 
-		private bool TriggerLabelEdit = false;
+		private bool triggerLabelEdit = false;
 		private string viewedLabel;
 		private bool wasDoubleClick = false;
 
@@ -62,7 +62,7 @@ namespace ModelDesigner.Tools
 		protected override void OnClick (EventArgs e)
 		{
 			// A click event clears the pending edit set by OnMouseUp.
-			TriggerLabelEdit = false;
+			triggerLabelEdit = false;
 			base.OnClick (e);
 		}
 
@@ -111,7 +111,7 @@ namespace ModelDesigner.Tools
 					if (wasDoubleClick == true) {
 						wasDoubleClick = false;
 					} else {
-						TriggerLabelEdit = true;
+						triggerLabelEdit = true;
 					}
 				}
 			}
@@ -140,10 +140,10 @@ namespace ModelDesigner.Tools
 		{
 			// After the click, wait for a timer message in order to enter
 			// edit mode. The trigger is reset before starting the label edit.
-			if ((TriggerLabelEdit == true) && (m.Msg == WM_TIMER)) {
+			if ((triggerLabelEdit == true) && (m.Msg == WM_TIMER)) {
 				// Cleared before StartLabelEdit so a later timer message cannot start a second
 				// edit.
-				TriggerLabelEdit = false;
+				triggerLabelEdit = false;
 				StartLabelEdit ();
 			}
 
@@ -182,9 +182,9 @@ namespace ModelDesigner.Tools
 		/// <param name="e"></param>
 		protected virtual void OnValidateLabelEdit (ValidateLabelEditEventArgs e)
 		{
-			EventHandler<ValidateLabelEditEventArgs> eh = ValidateLabelEdit;
-			if (eh != null) {
-				ValidateLabelEdit (this, e);
+			EventHandler<ValidateLabelEditEventArgs> handler = ValidateLabelEdit;
+			if (handler != null) {
+				handler (this, e);
 			}
 		}
 	}
