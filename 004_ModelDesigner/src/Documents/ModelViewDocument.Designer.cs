@@ -319,7 +319,7 @@ namespace ModelDesigner.Documents
             this.tsmiGoToBaseClass.Name = "tsmiGoToBaseClass";
             this.tsmiGoToBaseClass.Size = new System.Drawing.Size(272, 22);
             this.tsmiGoToBaseClass.Text = "Go To Base Class";
-            this.tsmiGoToBaseClass.Click += new System.EventHandler(this.tsmiGoToType_Click);
+            this.tsmiGoToBaseClass.Click += new System.EventHandler(this.tsmiGoToBaseClass_Click);
             // 
             // tsmiGoToDerivedClass
             // 

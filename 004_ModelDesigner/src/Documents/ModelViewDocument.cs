@@ -588,7 +588,7 @@ namespace ModelDesigner.Documents
         /// Assumes the menu is shown only for a TypeElement with a mapped base type.
         /// UpdateGotoCommands hides or disables it otherwise.
         /// </summary>
-        private void tsmiGoToType_Click(object sender, EventArgs e)
+        private void tsmiGoToBaseClass_Click(object sender, EventArgs e)
         {
             TypeElement element = SelectedElement as TypeElement;
             TypeElement baseElement = IDE.Model.FindTypeElement(element.MappedType.BaseType.FullName, element.MappedType.BaseType.AssemblyName);
