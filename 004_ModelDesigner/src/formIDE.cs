@@ -974,7 +974,7 @@ namespace ModelDesigner
 			commands["Window.Floating"].Checked = avail && ActiveDockableWindow.DockSituation == DockSituation.Floating && !IsDockableWindow(ActiveDockableWindow);
 
 			// Auto Hide All is shown only while some docked window is still expanded.
-			Boolean newAvail = false;
+			Boolean autoHideAllAvailable = false;
 
 			foreach (var dockControl in sandDockManager1.GetDockControls())
 			{
@@ -983,11 +983,11 @@ namespace ModelDesigner
 					&& dockableWindow.DockSituation == DockSituation.Docked
 					&& !dockableWindow.Collapsed)
 				{
-					newAvail = true;
+					autoHideAllAvailable = true;
 					break;
 				}
 			}
-			commands["Window.AutoHideAll"].Available = newAvail;
+			commands["Window.AutoHideAll"].Available = autoHideAllAvailable;
 		}
 		#endregion
 
