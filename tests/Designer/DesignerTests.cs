@@ -113,7 +113,8 @@ namespace Karvonite.Tests.Designer
 			OpenSample("drag");
 			AssemblyElement assembly = Get(() => (AssemblyElement)IDE.Model.GetElements(typeof(AssemblyElement)).First());
 			NamespaceElement other = Get(() => IDE.Model.AddNewNamespace(assembly, "Other"));
-			DataObject data = new DataObject(typeof(ModelElement).FullName, Get(() => IDE.Model.GetElements(typeof(ClassElement)).First()));
+			ModelElement item = Get(() => IDE.Model.GetElements(typeof(ClassElement)).First());
+			DataObject data = new DataObject(typeof(ModelElement).FullName, item);
 			Func<ModelElement, DragEventArgs> dragOver = delegate(ModelElement target)
 			{
 				return Get(delegate
@@ -129,6 +130,8 @@ namespace Karvonite.Tests.Designer
 			Assert.Equal(DragDropEffects.None, dragOver(assembly).Effect);
 			DragEventArgs drop = dragOver(other);
 			Assert.Equal(DragDropEffects.Move, drop.Effect);
+			// Under Mono the drop may come after DoDragDrop has returned and selected the dragged class again.
+			Run(delegate { IDE.ModelView.Select(item); });
 			Run(delegate { Call(IDE.ModelView, "tvModelView_DragDrop", Tree, drop); });
 
 			Assert.Contains("  Other\n   Item\n", TreeText());

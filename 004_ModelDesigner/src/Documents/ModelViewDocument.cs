@@ -430,8 +430,8 @@ namespace ModelDesigner.Documents
         }
 
         /// <summary>
-        /// The hovered node is selected while dragging so DragDrop can read the target from
-        /// SelectedNode. AfterSelect ignores these selections because dragElement is set.
+        /// The hovered node is selected while dragging to show the target. AfterSelect ignores
+        /// these selections because dragElement is set.
         /// </summary>
         private void tvModelView_DragOver(object sender, DragEventArgs e)
         {
@@ -485,9 +485,12 @@ namespace ModelDesigner.Documents
         {
             ModelElement sourceElement = e.Data.GetData(typeof(ModelElement)) as ModelElement;
 
-            if (sourceElement != null && tvModelView.SelectedNode != null)
+            // The target is taken from the drop point, as DragOver takes it: under Mono the drop
+            // may come after DoDragDrop has returned and selected the dragged node again.
+            TreeNode node = tvModelView.GetNodeAt(tvModelView.PointToClient(new Point(e.X, e.Y)));
+            if (sourceElement != null && node != null)
             {
-                ModelElement destElement = tvModelView.SelectedNode.Tag as ModelElement;
+                ModelElement destElement = node.Tag as ModelElement;
                 if (destElement != null && e.Effect == DragDropEffects.Move)
                 {
                     // The label is built before the move, so Parent still names the old parent
